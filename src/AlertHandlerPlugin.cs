@@ -299,7 +299,7 @@ public static AlertHandlerPlugin GetInstance()
     {
         String subject="Game for You";
 
-        String mainText = "Hi! sharing you awesome game " +ElnonorUtilityAndroid.GetGameName()+ ". https://play.google.com/store/apps/details?id="+ElnonorUtilityAndroid.GetPackageName();
+        String mainText = "Hi! sharing you awesome game " +GetGameName()+ ". https://play.google.com/store/apps/details?id="+GetPackageName();
         if (!Application.isEditor)
         {
 
@@ -420,7 +420,7 @@ public static AlertHandlerPlugin GetInstance()
 
     public void ShareFile(string aPath,string aSubject,string aMainText,bool aMakeTransparent)
 	{
-		aMainText="Created By : https://play.google.com/store/apps/details?id="+ElnonorUtilityAndroid.GetPackageName();
+		aMainText="Created By : https://play.google.com/store/apps/details?id="+GetPackageName();
 		aSubject="Message for you";
         AndroidJavaObject mShareHandlerObject = new AndroidJavaObject("com.sharelibrary.sharelibrary.ShareHandler");
         mShareHandlerObject.CallStatic("onShareOnePhoto",jo,aPath,aMainText,aSubject);

@@ -1369,7 +1369,7 @@ public class GamePlayHandler : MonoBehaviour
     /// </summary>
     private void HandleGameComplete()
     {
-        AnimationEventHandler._AnimationGameOverEnevt += delegate { mGameOverAnimImage.SetActive(false); };
+        AnimationComplete._mAnimationComplete += delegate { mGameOverAnimImage.SetActive(false); };
         mGameOverAnimImage.SetActive(true);
         ChangeImage("gameOverImg", "game_play/completed");
         OneShotAudioPlayer._AudioSourceCompleteEvent += delegate ()
@@ -1401,7 +1401,7 @@ public class GamePlayHandler : MonoBehaviour
         }
         mIsTimer = false;
         RequestElnonorAdsFull.GetInstance().HideBannerAd();
-        AnimationEventHandler._AnimationGameOverEnevt += delegate { mGameOverAnimImage.SetActive(false); };
+        AnimationComplete._mAnimationComplete += delegate { mGameOverAnimImage.SetActive(false); };
         mGameOverAnimImage.SetActive(true);
         ChangeImage("gameOverImg", "game_play/gameover");
         OneShotAudioPlayer._AudioSourceCompleteEvent += delegate ()

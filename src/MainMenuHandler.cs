@@ -177,6 +177,7 @@ public class MainMenuHandler : MonoBehaviour {
 			break;
 		case BUTTON_MESSAGE:
 			MainMenuHandler.mIsPlayed = true;
+			GamePlayHandler.mIsWhatsappEnter = false;
 			Screen.orientation = ScreenOrientation.Portrait;
 			Application.LoadLevel("Whatsapp_Quots_Scene");
 			break;

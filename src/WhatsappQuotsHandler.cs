@@ -540,6 +540,7 @@ public class WhatsappQuotsHandler : MonoBehaviour
                 else
                 {
                     mIsEscape = true;
+                    GamePlayHandler.mIsWhatsappEnter = true;
                     Application.LoadLevel("Main_Menu_Scene");
                 }
             }

@@ -1,0 +1,77 @@
+// Stand-in for the Audience Network SDK's interstitial and rewarded video ads. No ad is fetched or
+// shown: a load succeeds at once, showing prints and then closes as when the player closes the ad. The
+// callback types are the SDK's own, in src/AudienceNetwork/.
+using System;
+using UnityEngine;
+
+namespace AudienceNetwork
+{
+    public class InterstitialAd : IDisposable
+    {
+        private readonly string mPlacementId;
+        private bool mIsLoaded;
+
+        public FBInterstitialAdBridgeCallback InterstitialAdDidLoad;
+        public FBInterstitialAdBridgeErrorCallback InterstitialAdDidFailWithError;
+        public FBInterstitialAdBridgeCallback InterstitialAdDidClose;
+        public FBInterstitialAdBridgeCallback InterstitialAdWillLogImpression;
+        public FBInterstitialAdBridgeCallback InterstitialAdDidClick;
+
+        public InterstitialAd(string aPlacementId) { mPlacementId = aPlacementId; }
+
+        public void Register(GameObject aGameObject) { }
+
+        public bool LoadAd()
+        {
+            mIsLoaded = true;
+            if (InterstitialAdDidLoad != null)
+            {
+                InterstitialAdDidLoad();
+            }
+            return true;
+        }
+
+        public bool Show()
+        {
+            if (!mIsLoaded)
+            {
+                return false;
+            }
+            EngineHost.Print("ad: audience network interstitial " + mPlacementId + " shown");
+            mIsLoaded = false;
+            if (InterstitialAdDidClose != null)
+            {
+                InterstitialAdDidClose();
+            }
+            return true;
+        }
+
+        public void Dispose() { mIsLoaded = false; }
+    }
+
+    public class RewardedVideoAd : IDisposable
+    {
+        private readonly string mPlacementId;
+
+        public FBRewardedVideoAdBridgeCallback RewardedVideoAdDidLoad;
+        public FBRewardedVideoAdBridgeErrorCallback RewardedVideoAdDidFailWithError;
+        public FBRewardedVideoAdBridgeCallback RewardedVideoAdWillLogImpression;
+        public FBRewardedVideoAdBridgeCallback RewardedVideoAdDidClick;
+
+        public RewardedVideoAd(string aPlacementId) { mPlacementId = aPlacementId; }
+
+        public void Register(GameObject aGameObject) { }
+
+        public bool LoadAd()
+        {
+            EngineHost.Print("ad: rewarded video " + mPlacementId + " loaded");
+            if (RewardedVideoAdDidLoad != null)
+            {
+                RewardedVideoAdDidLoad();
+            }
+            return true;
+        }
+
+        public void Dispose() { }
+    }
+}

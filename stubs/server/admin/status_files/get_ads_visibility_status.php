@@ -1,0 +1,1 @@
+wall=0#facebook=1#valtano_placement#google=ca-app-pub-valtano-interstitial#wait=1#mobvista=none#mvapp=none#percentage=5

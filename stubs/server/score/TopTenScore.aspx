@@ -1,0 +1,1 @@
+Ann<br/>India<br/>42
