@@ -213,9 +213,9 @@ namespace UnityEngine
                 return;
             }
             aObject.mIsDestroyed = true;
-            GameObject gameObject = aObject as GameObject;
-            if (gameObject != null)
+            if (aObject is GameObject)
             {
+                GameObject gameObject = (GameObject)aObject;
                 foreach (Transform child in gameObject.transform.mChildren.ToArray())
                 {
                     DestroyNow(child.gameObject);
@@ -224,11 +224,11 @@ namespace UnityEngine
                 {
                     component.mIsDestroyed = true;
                 }
-                mBehaviours.RemoveAll(delegate (MonoBehaviour b) { return b.mGameObject == gameObject; });
+                mBehaviours.RemoveAll(delegate (MonoBehaviour b) { return ReferenceEquals(b.mGameObject, gameObject); });
                 mObjects.Remove(gameObject);
                 gameObject.transform.parent = null;
             }
-            else if (aObject is Component && ((Component)aObject).mGameObject != null)
+            else if (aObject is Component && !ReferenceEquals(((Component)aObject).mGameObject, null))
             {
                 ((Component)aObject).mGameObject.mComponents.Remove((Component)aObject);
                 mBehaviours.Remove(aObject as MonoBehaviour);
@@ -250,7 +250,7 @@ namespace UnityEngine
             foreach (GameObject gameObject in mObjects.ToArray())
             {
                 Transform root = gameObject.transform;
-                while (root.parent != null)
+                while (!ReferenceEquals(root.parent, null))
                 {
                     root = root.parent;
                 }

@@ -36,7 +36,7 @@ namespace UnityEngine
 
         public override bool Equals(object other)
         {
-            return other == null ? IsNull(this) : ReferenceEquals(this, other) && !mIsDestroyed;
+            return other == null ? IsNull(this) : ReferenceEquals(this, other);
         }
 
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
@@ -112,7 +112,7 @@ namespace UnityEngine
 
         public bool activeInHierarchy
         {
-            get { return mIsActive && (mTransform.parent == null || mTransform.parent.gameObject.activeInHierarchy); }
+            get { return mIsActive && (ReferenceEquals(mTransform.parent, null) || mTransform.parent.gameObject.activeInHierarchy); }
         }
 
         public void SetActive(bool aValue) { mIsActive = aValue; }
@@ -255,12 +255,12 @@ namespace UnityEngine
         public void SetParent(Transform aParent)
         {
             Vector3 worldPosition = position;
-            if (mParent != null)
+            if (!ReferenceEquals(mParent, null))
             {
                 mParent.mChildren.Remove(this);
             }
             mParent = aParent;
-            if (aParent != null)
+            if (!ReferenceEquals(aParent, null))
             {
                 aParent.mChildren.Add(this);
             }
@@ -271,15 +271,15 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get { return mParent == null ? mLocalPosition : mParent.position + mLocalPosition; }
-            set { mLocalPosition = mParent == null ? value : value - mParent.position; }
+            get { return ReferenceEquals(mParent, null) ? mLocalPosition : mParent.position + mLocalPosition; }
+            set { mLocalPosition = ReferenceEquals(mParent, null) ? value : value - mParent.position; }
         }
 
         public int childCount { get { return mChildren.Count; } }
 
         public void SetAsLastSibling()
         {
-            if (mParent != null)
+            if (!ReferenceEquals(mParent, null))
             {
                 mParent.mChildren.Remove(this);
                 mParent.mChildren.Add(this);
