@@ -28,6 +28,12 @@ public abstract class GameTest
 
     protected GameTest()
     {
+        NewRun();
+    }
+
+    /// <summary>A new run of the game on a new phone.</summary>
+    protected static void NewRun()
+    {
         EngineHost.Reset();
         foreach (KeyValuePair<FieldInfo, object> field in mInitialStatics)
         {
@@ -158,10 +164,14 @@ public abstract class GameTest
         return Script<GamePlayHandler>("GameCanvas");
     }
 
-    /// <summary>A round of that layout (1 classic, 2 switch, 3 slide), play mode and grid, started and scattered.</summary>
+    /// <summary>A round of that layout (1 classic, 2 switch, 3 slide), play mode (1 classic, 2 time, 3 moves) and grid, started and scattered.</summary>
     protected static GamePlayHandler StartRound(int aPattern, int aMode, int aGrid)
     {
-        GamePlayHandler game = ToPuzzle();
+        return Play(ToPuzzle(), aPattern, aMode, aGrid);
+    }
+
+    protected static GamePlayHandler Play(GamePlayHandler game, int aPattern, int aMode, int aGrid)
+    {
         game.GetPattern(aPattern);
         game.GetPattern(aPattern);
         game.OnModeValueChange(aMode);
@@ -170,6 +180,27 @@ public abstract class GameTest
         game.PlayButtonClicked();
         Seconds(3.5f);
         return game;
+    }
+
+    protected static void Until(System.Func<bool> aCondition)
+    {
+        for (int i = 0; i < 5000 && !aCondition(); i++)
+        {
+            EngineHost.RunFrame();
+        }
+    }
+
+    /// <summary>The slot whose tile holds that image.</summary>
+    protected static int SlotOf(string aImage, int aGrid)
+    {
+        for (int i = 0; i < aGrid * aGrid; i++)
+        {
+            if (Obj("Tile_" + i).GetComponent<BoxCollider2D>().bounds.Contains(Obj(aImage).transform.position))
+            {
+                return i;
+            }
+        }
+        return -1;
     }
 
     protected static Vector3 TileAt(int aGrid, int aIndex) { return SceneTable.TilePosition(aGrid, aIndex); }
