@@ -415,7 +415,6 @@ public class MsgListHandler : MonoBehaviour {
 						mDbHandler.deleteRecord(((DbItem)mArrayOfObjects[mSelectedIndex]).mSerialNo);
 	                	ReloadSceneAgain();
 						AlertHandlerPlugin.GetInstance().showMsg("Record deleted successfully");
-						ReloadSceneAgain();
 					}
                 break;
             case (int)EButtonIds.EChangeMode:

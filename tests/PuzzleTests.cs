@@ -176,17 +176,18 @@ public class PuzzleTests : GameTest
     {
         GamePlayHandler game = StartRound(3, 1, 3);
         int hidden = Enumerable.Range(0, 9).First(delegate (int i) { return !Active("Img_" + i); });
+        System.Func<int, int, bool> adjacent = delegate (int x, int y) { return x / 3 == y / 3 && System.Math.Abs(x - y) == 1 || System.Math.Abs(x - y) == 3; };
         string[] images = Enumerable.Range(0, 9).Where(delegate (int i) { return i != hidden; }).Select(delegate (int i) { return "Img_" + i; }).ToArray();
-        string far = images.First(delegate (string n) { int s = SlotOf(n, 3); return s / 3 != hidden / 3 && s % 3 != hidden % 3; });
+        string far = images.First(delegate (string n) { return !adjacent(SlotOf(n, 3), hidden); });
         Drag(game, far, TileAt(3, hidden));
         Assert.NotEqual(hidden, SlotOf(far, 3));
         Assert.Equal("00", TextOf("MovesText"));
-        string near = images.First(delegate (string n) { int s = SlotOf(n, 3); return s / 3 == hidden / 3 && System.Math.Abs(s - hidden) == 1 || System.Math.Abs(s - hidden) == 3; });
+        string near = images.First(delegate (string n) { return adjacent(SlotOf(n, 3), hidden); });
         int from = SlotOf(near, 3);
         Drag(game, near, TileAt(3, hidden));
         Assert.Equal(hidden, SlotOf(near, 3));
         Assert.Equal("01", TextOf("MovesText"));
-        Drag(game, images.First(delegate (string n) { return n != near && SlotOf(n, 3) != from; }), TileAt(3, from));
+        Drag(game, images.First(delegate (string n) { return n != near && !adjacent(SlotOf(n, 3), from); }), TileAt(3, from));
         Assert.Equal("01", TextOf("MovesText"));
     }
 
