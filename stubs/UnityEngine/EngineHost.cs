@@ -47,8 +47,6 @@ namespace UnityEngine
 
         public static bool HasQuit { get; internal set; }
 
-        public static int FrameCount { get { return mFrame; } }
-
         public static void Print(string aText)
         {
             Printed.Add(aText);
@@ -433,10 +431,8 @@ namespace UnityEngine
         internal static readonly Dictionary<string, object> mValues = new Dictionary<string, object>();
 
         public static int GetInt(string aKey, int aDefault) { object v; return mValues.TryGetValue(aKey, out v) && v is int ? (int)v : aDefault; }
-        public static int GetInt(string aKey) { return GetInt(aKey, 0); }
         public static void SetInt(string aKey, int aValue) { mValues[aKey] = aValue; }
         public static string GetString(string aKey, string aDefault) { object v; return mValues.TryGetValue(aKey, out v) && v is string ? (string)v : aDefault; }
-        public static string GetString(string aKey) { return GetString(aKey, string.Empty); }
         public static void SetString(string aKey, string aValue) { mValues[aKey] = aValue; }
     }
 
@@ -450,8 +446,6 @@ namespace UnityEngine
                 Console.Error.WriteLine(aMessage);
             }
         }
-
-        public static void LogWarning(object aMessage) { Log(aMessage); }
 
         public static void LogError(object aMessage)
         {

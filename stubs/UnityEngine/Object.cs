@@ -88,8 +88,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string aName) : this(aName, true) { }
 
         internal GameObject(string aName, bool aIsInScene)
@@ -105,8 +103,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return mTransform; } }
-
-        public GameObject gameObject { get { return this; } }
 
         public bool activeSelf { get { return mIsActive; } }
 
@@ -203,10 +199,8 @@ namespace UnityEngine
         public GameObject gameObject { get { return mGameObject; } }
         public Transform transform { get { return mGameObject.transform; } }
         public override string name { get { return mGameObject == null ? GetType().Name : mGameObject.name; } set { mGameObject.name = value; } }
-        public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
 
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
-        public Component GetComponent(string aTypeName) { return mGameObject.GetComponent(aTypeName); }
         public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
     }
 
@@ -274,8 +268,6 @@ namespace UnityEngine
             get { return ReferenceEquals(mParent, null) ? mLocalPosition : mParent.position + mLocalPosition; }
             set { mLocalPosition = ReferenceEquals(mParent, null) ? value : value - mParent.position; }
         }
-
-        public int childCount { get { return mChildren.Count; } }
 
         public void SetAsLastSibling()
         {

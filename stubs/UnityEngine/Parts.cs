@@ -250,7 +250,6 @@ namespace UnityEngine
             return true;
         }
 
-        public bool isDone { get { return mTask == null || mTask.IsCompleted; } }
         public string error { get { WaitUntilDone(); return mError; } }
         public byte[] bytes { get { WaitUntilDone(); return mBytes; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
