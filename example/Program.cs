@@ -94,7 +94,7 @@ public static class Program
                 Show(Object(rest));
                 return;
             default:
-                Call(words[0], words.Length > 1 ? rest.Substring(words[1].Length).Trim() : null, words.Length > 1 ? words[1] : null);
+                Call(words[0], words.Length > 1 ? words[1] : null, words.Length > 2 ? words[2] : null);
                 break;
         }
         EngineHost.RunFrame();
@@ -130,7 +130,7 @@ public static class Program
     /// A public method of a script on that object, as its button or touch event calls it; else of the
     /// class of that name (static, its GetInstance(), or a new one).
     /// </summary>
-    private static void Call(string aTarget, string aArgs, string aMethod)
+    private static void Call(string aTarget, string aMethod, string aArgs)
     {
         GameObject gameObject = EngineHost.FindAny(aTarget);
         object target = null;
