@@ -66,7 +66,8 @@ public static class Program
         return found;
     }
 
-    private static void Run(string aLine)
+    /// <summary>Carries out one command line, as read from standard input.</summary>
+    public static void Run(string aLine)
     {
         string[] words = aLine.Split(new[] { ' ' }, 3);
         string rest = aLine.Length > words[0].Length ? aLine.Substring(words[0].Length + 1) : string.Empty;
@@ -123,12 +124,14 @@ public static class Program
         {
             shown += " [picture " + image.sprite.texture.name + "]";
         }
-        Console.WriteLine(aObject.name + (aObject.activeInHierarchy ? " active" : " inactive") + (shown == null ? string.Empty : ": " + shown));
+        Console.WriteLine(aObject.name + (aObject.activeInHierarchy ? " active" : " inactive") + (shown == null ? string.Empty : ": " + shown)
+            + " at " + aObject.GetComponent<RectTransform>().anchoredPosition);
     }
 
     /// <summary>
-    /// A public method of a script on that object, as its button or touch event calls it; else of the
-    /// class of that name (static, its GetInstance(), or a new one).
+    /// A public method of a script on that object, as its button or touch event calls it, else of the
+    /// object itself (as a button wired in the editor calls SetActive); where no object has that
+    /// name, of the class of that name (static, its GetInstance(), or a new one).
     /// </summary>
     private static void Call(string aTarget, string aMethod, string aArgs)
     {
@@ -138,12 +141,8 @@ public static class Program
         if (gameObject != null)
         {
             MonoBehaviour script = gameObject.GetComponents<MonoBehaviour>().FirstOrDefault(delegate (MonoBehaviour s) { return s.GetType().GetMethods().Any(delegate (MethodInfo m) { return m.Name == aMethod; }); });
-            if (script == null)
-            {
-                throw new ArgumentException(aTarget + " has no script with " + aMethod);
-            }
-            target = script;
-            methods = script.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance);
+            target = script != null ? (object)script : gameObject;
+            methods = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance);
         }
         else
         {

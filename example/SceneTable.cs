@@ -74,6 +74,7 @@ public static class SceneTable
                 break;
             case "Game_Play_Scene":
                 Make("GameCanvas", typeof(GamePlayHandler));
+                Make("GameOverImage", typeof(AnimationComplete), typeof(OverlayClip));
                 BuildCard();
                 Make("GameOverDialog", typeof(GameOverHandler));
                 Slider slider = Make("GridSlider", typeof(Slider)).GetComponent<Slider>();
@@ -96,14 +97,18 @@ public static class SceneTable
         }
     }
 
-    /// <summary>The quote card with its sounds, share button, swipe hint and message list.</summary>
+    /// <summary>
+    /// The quote card with its sounds, share button, swipe hint and message list. The list lies in
+    /// the message selector MsgCanvas, made before the card so that the list starts before the card
+    /// hides it.
+    /// </summary>
     private static void BuildCard()
     {
         Make("OneShotAudioPlayer", typeof(AudioSource), typeof(OneShotAudioPlayer)).GetComponent<OneShotAudioPlayer>()._AudioClips = Clips(9, 1);
+        Make("MessageList", typeof(MsgListHandler)).transform.SetParent(Make("MsgCanvas").transform);
         Make("QuotesCanvas", typeof(WhatsappQuotsHandler));
         Make("ShareButton", typeof(ScreenshotHandler));
         Make("leftMoveImage", typeof(Image), typeof(SwipeBarHandler));
-        Make("MessageList", typeof(MsgListHandler));
         GameObject input = Make("title_text_input_dlg", typeof(Text), typeof(InputField));
         input.GetComponent<InputField>().textComponent = input.GetComponent<Text>();
         input.transform.SetParent(Make("EditPopup").transform);

@@ -548,6 +548,7 @@ public class LevelListHandler : MonoBehaviour
 		    //No
 			case 0:
 			{
+				ConfirmationDlg._DeleteConfirmationEvent -= 	DeleteSelectedItem;
 				ConfirmationDlg.mGameobject.SetActive(false);
 			}
 			break;

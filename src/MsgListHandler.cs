@@ -77,9 +77,8 @@ public class MsgListHandler : MonoBehaviour {
 		}
 		mArrayOfObjects = mDbHandler.ReadAllData(mCurrentModeType, mIsTruthOrDare);
 	
-		// Fills the fixed objects msg_item1 to msg_item20. It needs at least 20 records and all 20
-		// named objects, otherwise the index or the Find fails.
-		for (int iIndex = 0; iIndex < 20 ; iIndex++) {
+		// Fills the fixed objects msg_item1 to msg_item20, as many as there are records.
+		for (int iIndex = 0; iIndex < 20 && iIndex < mArrayOfObjects.Count; iIndex++) {
 			string lText = ((DbItem)mArrayOfObjects[iIndex]).mTruthOrDareText;
 			GameObject.Find("msg_item" + (iIndex + 1)).GetComponentInChildren<Text>().text = lText;
 		}
@@ -234,6 +233,7 @@ public class MsgListHandler : MonoBehaviour {
 		mHeightOfListItem = 130;
 		MAXIMUM_LIST_ITEMS_TO_ADD = mDbHandler.GetCount(mCurrentModeType, mIsTruthOrDare);
         mArrayOfObjects = mDbHandler.ReadAllData(mCurrentModeType, mIsTruthOrDare);
+        ClearList();
         StartCoroutine(LoadList());
     }
 
@@ -326,13 +326,12 @@ public class MsgListHandler : MonoBehaviour {
 
     private void ClearList()
     {
-        // Objects are matched by the names listN that AddItem assigns. Destroy takes effect at the
-        // end of the frame.
-        int lCount = mDbHandler.GetCount(mCurrentModeType, mIsTruthOrDare);
-        for (int lIndex = 1; lIndex <= lCount; lIndex++)
+        // Objects are matched by the names list1 .. list(mListIndex - 1) that the previous load
+        // assigned. They go at once, so that the new load's Find meets only its own items.
+        for (int lIndex = 1; lIndex < mListIndex; lIndex++)
         {
             GameObject lObject = GameObject.Find("list" + lIndex);
-            Destroy(lObject);
+            DestroyImmediate(lObject);
         }
         GameObject.Find("ContentList").GetComponent<RectTransform>().sizeDelta = mOldContentListSize;
     }

@@ -109,6 +109,7 @@ public class CardTests : GameTest
         ToMainMenu(false);
         Script<MainMenuHandler>("MainMenuCanvas").ButtonClicked(9);
         Seconds(0.1f);
+        Script<WhatsappQuotsHandler>("QuotesCanvas").ButtonClicked(2);
         MsgListHandler list = Script<MsgListHandler>("MessageList");
         list.ShowMessages();
         Seconds(0.6f);
@@ -147,6 +148,7 @@ public class CardTests : GameTest
         Assert.True(Shown("Record deleted successfully"));
         Seconds(0.6f);
         Assert.Equal(20, MsgListHandler.mDbHandler.GetCount(5, 5));
+        Assert.Null(Obj("list21"));
         list.ButtonClicked(9);
         Seconds(0.6f);
         Assert.Equal(0, PlayerPrefs.GetInt("ModeType", -1));
@@ -162,6 +164,10 @@ public class CardTests : GameTest
         list.ButtonClicked(2);
         Assert.True(Shown("toast: All records cannot be deleted. Minimum 1 record is required"));
         Assert.Equal(1, MsgListHandler.mDbHandler.GetCount(0, 5));
+        Assert.Null(Obj("list2"));
+        UnityEngine.SceneManagement.SceneManager.LoadScene("Whatsapp_Quots_Scene");
+        EngineHost.RunFrames(2);
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]

@@ -34,6 +34,7 @@ public abstract class GameTest
     /// <summary>A new run of the game on a new phone.</summary>
     protected static void NewRun()
     {
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", null);
         EngineHost.Reset();
         foreach (KeyValuePair<FieldInfo, object> field in mInitialStatics)
         {
@@ -47,6 +48,14 @@ public abstract class GameTest
             Reply(SCORE, "Ann<br/>India<br/>42");
             Reply(PICTURES, string.Empty);
         }
+    }
+
+    /// <summary>A new run of the game on the same phone: its storage is kept.</summary>
+    protected static void Restart()
+    {
+        string storage = Application.persistentDataPath;
+        NewRun();
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", storage);
     }
 
     /// <summary>The scripts' and stand-ins' static fields as they are before any run.</summary>

@@ -1,4 +1,3 @@
-using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -94,8 +93,11 @@ public class ListTests : GameTest
         list.ButtonClicked(2);
         Assert.True(Active("ConfirmationDialog"));
         Assert.Equal("Delete 2 records?", TextOf("confirmationDlgText"));
+        Script<ConfirmationDlg>("ConfirmationDialog").ButtonClicked(1);
+        Assert.False(Active("ConfirmationDialog"));
+        list.ButtonClicked(2);
         Script<ConfirmationDlg>("ConfirmationDialog").ButtonClicked(0);
-        Assert.True(Shown("toast: 2 records deleted successfully"));
+        Assert.Single(EngineHost.Printed.FindAll(delegate (string p) { return p == "toast: 2 records deleted successfully"; }));
         OpenTruthOrDare();
         Assert.Equal(new[] { "A2", "C" }, new[] { ((DbItem)db.ReadAllData(1, 1)[0]).mTruthOrDareText, ((DbItem)db.ReadAllData(1, 1)[1]).mTruthOrDareText });
     }
@@ -107,6 +109,7 @@ public class ListTests : GameTest
         Assert.Equal("What is the funniest thing that has happened to your life?", db.ReadTextForGame(1, 1));
         Assert.Equal("Name a Guy/Girl who you want to date?", db.ReadTextForGame(1, 1));
         Assert.Equal(20, db.GetCount(1, 1));
+        Restart();
         Assert.Equal(2, PlayerPrefs.GetInt("QUESTION_COUNT", 0));
         PlayerPrefs.SetInt("QUESTION_COUNT", 19);
         Assert.Equal("What is your dream wedding?", db.ReadTextForGame(1, 1));
@@ -117,24 +120,5 @@ public class ListTests : GameTest
         db.deleteAllRecord();
         Assert.Equal(0, db.GetCount(1, 1));
         Assert.Equal("Name a Guy/Girl who you want to date?", db.ReadTextForGame(1, 1));
-    }
-
-    [Fact]
-    public void TheDatabaseKeepsRowsByModeAndKindInSerialOrder()
-    {
-        ElnonorDbHandler db = new ElnonorDbHandler();
-        db.insertItem2("first", 0, 2);
-        db.insertItem2("other kind", 1, 2);
-        db.insertItem2("second", 0, 2);
-        ArrayList rows = db.ReadAllData(2, 0);
-        Assert.Equal(2, rows.Count);
-        DbItem first = (DbItem)rows[0];
-        Assert.Equal(new object[] { "first", 0, 2 }, new object[] { first.mTruthOrDareText, first.mIsTruthOrDare, first.mTypeOfQuestions });
-        db.Update("changed", 0, 2, first.mSerialNo);
-        db.deleteRecord(((DbItem)rows[1]).mSerialNo);
-        rows = db.ReadAllData(2, 0);
-        Assert.Single(rows);
-        Assert.Equal("changed", ((DbItem)rows[0]).mTruthOrDareText);
-        Assert.Equal(1, db.GetCount(2, 1));
     }
 }

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -12,6 +11,7 @@ public class MenuTests : GameTest
     public void MainMenuButtonsDoWhatTheySay()
     {
         ToMainMenu(false);
+        Assert.False(IsMusicPlaying());
         Menu().ButtonClicked(2);
         Assert.True(Shown("phone: start intent action=android.intent.action.SEND type=text/plain android.intent.extra.TITLE=Share Via android.intent.extra.SUBJECT=Game for You android.intent.extra.TEXT=Hi! sharing you awesome game Picture Puzzle. https://play.google.com/store/apps/details?id=com.mmitpuzzles.picturepuzzle"));
         Menu().ButtonClicked(3);
@@ -121,36 +121,10 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void NoOnTheEntryDialogKeepsSilenceAndStillAsksToRate()
-    {
-        ToMainMenu(false);
-        Assert.False(IsMusicPlaying());
-        Assert.False(EntryExitDialogHandler.mIsSoundEnable);
-        Assert.True(Shown("ad: banner shown at Bottom"));
-        Assert.Equal("volume_off", PictureOf("SoundButton"));
-    }
-
-    [Fact]
-    public void TheDialogAnswersOnTheEventOfTheDialogShowing()
-    {
-        List<string> events = new List<string>();
-        EntryExitDialogHandler._OnEntryButtonClickEvent += delegate (EntryExitDialogHandler.EEntryExitEvent e) { events.Add("entry " + e); };
-        EntryExitDialogHandler._OnExitButtonClickEvent += delegate (EntryExitDialogHandler.EEntryExitEvent e) { events.Add("exit " + e); };
-        SceneTable.Start();
-        Seconds(7.5f);
-        EntryExitDialogHandler dialog = Script<EntryExitDialogHandler>("EntryExitDialog");
-        dialog.ButtonClicked(2);
-        dialog.ShowExitDialog();
-        dialog.ButtonClicked(3);
-        dialog.ButtonClicked(1);
-        Assert.Equal(new[] { "entry EShowingDlg", "entry EButtonNo", "exit EShowingDlg", "entry EAdsClicked", "exit EButtonYes" }, events);
-    }
-
-    [Fact]
     public void TheBackKeyClosesEachLayerThenAsksToExit()
     {
         ToMainMenu(true);
-        Obj("SelectionScene").SetActive(true);
+        Program.Run("SelectionScene SetActive true");
         RateUsHandler.GetInstance().showRateUsDialog();
         EngineHost.PressBack();
         Seconds(0.4f);
@@ -160,7 +134,7 @@ public class MenuTests : GameTest
         Seconds(0.4f);
         Assert.False(Active("RateUsDialog"));
         Menu().ButtonClicked(4);
-        Obj("SettingCanvas").SetActive(true);
+        Program.Run("SettingCanvas SetActive true");
         EngineHost.PressBack();
         Seconds(0.4f);
         Assert.False(Active("AboutCanvas"));

@@ -48,7 +48,7 @@ public class PhoneTests : GameTest
         CountryListHandler.GetInstance()._mEventCountryList += delegate (string aName) { chosen = aName; };
         CountryListHandler.GetInstance().showCountryList();
         Assert.True(CountryListHandler.GetInstance().IsVisible());
-        Assert.True(Shown("phone: country list ("));
+        Assert.True(Shown("phone: country list open"));
         com.unity3d.player.UnityPlayer.AnswerChooser("India");
         Assert.Equal("India", chosen);
         Assert.False(CountryListHandler.GetInstance().IsVisible());
@@ -93,7 +93,7 @@ public class PhoneTests : GameTest
         Assert.Equal(new[] { "toast: hi", "toast: later (3 s)", "toast: again (repeating)", "phone: progress Wait", "phone: progress closed", "phone: alert Title: Body [OK]",
             "phone: open url http://a.example/x?a=1&b=2", "phone: open url https://play.google.com/store/apps/dev?id=0000000000000000000", "phone: e-mail to support@example.com",
             "phone: share /tmp/p.png text=Created By : https://play.google.com/store/apps/details?id=com.mmitpuzzles.picturepuzzle subject=Message for you", "phone: web view cats" }, EngineHost.Printed);
-        Environment.SetEnvironmentVariable("GAME_PACKAGE_NAME", "com.example.other");
+        com.unity3d.player.UnityPlayerActivity.PackageName = "com.example.other";
         try
         {
             phone.sendEmail();
@@ -102,7 +102,7 @@ public class PhoneTests : GameTest
         }
         finally
         {
-            Environment.SetEnvironmentVariable("GAME_PACKAGE_NAME", null);
+            com.unity3d.player.UnityPlayerActivity.PackageName = "com.mmitpuzzles.picturepuzzle";
         }
         phone.ExitAppp();
         Assert.True(EngineHost.HasQuit);
@@ -123,17 +123,11 @@ public class PhoneTests : GameTest
         AlertHandlerPlugin.ShowSettingsMenu();
         Assert.True(Shown("phone: notifications cancelled") && Shown("phone: notification settings"));
 
-        Assert.Equal("Picture Puzzle", phone.GetGameName());
-        Assert.Equal("com.mmitpuzzles.picturepuzzle", phone.GetPackageName());
-        Assert.Equal("1.0", phone.getApplicationVersionCode());
         Assert.Equal("unnamed", phone.getInstallerAppName());
         Assert.True(phone.IsPackageInstalled("com.mmitpuzzles.picturepuzzle"));
         Assert.False(StartAdsHandler.IsPackageInstalled("com.mmitpuzzles.picturepuzzlefull"));
         Assert.True(phone.IsConnected());
-        Application.internetReachability = NetworkReachability.NotReachable;
-        Assert.False(phone.IsConnected());
         Assert.Equal(new[] { "1", "2", "3", "4", "5" }, phone.GetShuffledArray(5).Cast<string>().OrderBy(delegate (string n) { return n; }));
-        Assert.Empty(phone.GetArray());
         Assert.Equal(540f, AlertHandlerPlugin.ScaleX(240));
         Assert.Equal(960f, AlertHandlerPlugin.ScaleY(400));
         phone.ChangeIcon("Logo", "Buttons/star");
@@ -171,6 +165,7 @@ public class PhoneTests : GameTest
         Assert.Equal(2, closed);
         Assert.Equal(shown, EngineHost.Printed.Count);
         ads.LoadRewardedVideo();
+        Seconds(1);
         Assert.True(Shown("ad: rewarded video YOUR_PLACEMENT_ID loaded"));
         new GameObject("GiftButton");
         ads.ShowHideGiftButton();

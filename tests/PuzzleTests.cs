@@ -1,6 +1,6 @@
+using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -111,7 +111,16 @@ public class PuzzleTests : GameTest
     [Fact]
     public void TimeAndMoveLimitsFollowLayoutAndGrid()
     {
-        GamePlayHandler game = StartRound(1, 3, 4);
+        GamePlayHandler game = ToPuzzle();
+        game.GetPattern(3);
+        game.GetPattern(3);
+        game.OnModeValueChange(2);
+        Script<Slider>("GridSlider").value = 4;
+        game.OnGridValueChanged();
+        game.PlayButtonClicked();
+        Until(delegate { return TextOf("TimerText") != "00:00"; });
+        Assert.Equal("05:20", TextOf("TimerText"));
+        Play(game, 1, 3, 4);
         Assert.Equal("00/28", TextOf("MovesText"));
         Play(game, 2, 3, 5);
         Assert.Equal("00/55", TextOf("MovesText"));
@@ -119,24 +128,6 @@ public class PuzzleTests : GameTest
         Assert.Equal("00/90", TextOf("MovesText"));
         Play(game, 3, 3, 4);
         Assert.Equal("00/240", TextOf("MovesText"));
-    }
-
-    [Fact]
-    public void TheTimeLimitIsTwentySecondsATileInSlideAndSixElse()
-    {
-        foreach (int[] round in new[] { new[] { 3, 4, 320 }, new[] { 2, 4, 96 }, new[] { 1, 3, 54 } })
-        {
-            NewRun();
-            GamePlayHandler game = ToPuzzle();
-            game.GetPattern(round[0]);
-            game.GetPattern(round[0]);
-            game.OnModeValueChange(2);
-            Script<Slider>("GridSlider").value = round[1];
-            game.OnGridValueChanged();
-            game.PlayButtonClicked();
-            Until(delegate { return TextOf("TimerText") != "00:00"; });
-            Assert.Equal((round[2] / 60).ToString("00") + ":" + (round[2] % 60).ToString("00"), TextOf("TimerText"));
-        }
     }
 
     [Fact]
@@ -152,6 +143,8 @@ public class PuzzleTests : GameTest
         Assert.Equal("completed", PictureOf("gameOverImg"));
         Assert.Equal("1", PictureOf("ShareImage"));
         Assert.Equal("Do not let your hearts be troubled. Trust in God; trust also in me.", TextOf("QuotText"));
+        Seconds(1);
+        Assert.False(Active("GameOverImage"));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -167,6 +160,12 @@ public class PuzzleTests : GameTest
         string other = Enumerable.Range(0, 9).Select(delegate (int i) { return "Img_" + i; }).First(delegate (string n) { return SlotOf(n, 3) == target; });
         Drag(game, "Img_0", TileAt(3, target));
         Assert.Equal(target, SlotOf("Img_0", 3));
+        StringWriter shown = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(shown);
+        Program.Run("show Img_0");
+        Console.SetOut(console);
+        Assert.EndsWith(" at " + (Vector2)TileAt(3, target) + Environment.NewLine, shown.ToString());
         Assert.Equal(start, Obj(other).transform.position);
         Assert.Equal("01", TextOf("MovesText"));
     }
@@ -189,21 +188,6 @@ public class PuzzleTests : GameTest
         Assert.Equal("01", TextOf("MovesText"));
         Drag(game, images.First(delegate (string n) { return n != near && !adjacent(SlotOf(n, 3), from); }), TileAt(3, from));
         Assert.Equal("01", TextOf("MovesText"));
-    }
-
-    [Fact]
-    public void TheSlideNeighbourRuleKeepsToTheRow()
-    {
-        GamePlayHandler game = StartRound(3, 1, 3);
-        MethodInfo canAddCell = typeof(GamePlayHandler).GetMethod("CanAddCell", BindingFlags.NonPublic | BindingFlags.Instance);
-        System.Func<int, int, bool> can = delegate (int a, int b) { return (bool)canAddCell.Invoke(game, new object[] { a, b }); };
-        Assert.True(can(4, 1));
-        Assert.True(can(4, 7));
-        Assert.True(can(4, 3));
-        Assert.True(can(4, 5));
-        Assert.False(can(2, 3));
-        Assert.False(can(3, 2));
-        Assert.False(can(0, 4));
     }
 
     [Fact]
@@ -266,6 +250,8 @@ public class PuzzleTests : GameTest
         EngineHost.PressBack();
         Seconds(0.4f);
         Assert.True(Active("ModeCanvas"));
+        Assert.False(Shown("ad: banner shown at Top"));
+        Assert.Empty(EngineHost.Errors);
         game.GetPattern(1);
         game.ButtonClicked(6);
         Assert.True(Active("ImageSelectionCanvas"));

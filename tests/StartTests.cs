@@ -8,12 +8,15 @@ public class StartTests : GameTest
     public void StartUpRegistersTheNotificationReadsTheAdStatusShowsTheAdAndOpensTheMainMenu()
     {
         SceneTable.Start();
-        Seconds(1);
+        Seconds(0.5f);
         Assert.True(Shown("phone: notification registered: Jesus puzzle is waiting for you!"));
         Assert.True(WasRequested(STATUS + "?urlversion=1&p=com.mmitpuzzles.picturepuzzle&v=1.0"));
+        string picture = PictureOf("loadingImage");
+        Seconds(0.2f);
+        Assert.NotEqual(picture, PictureOf("loadingImage"));
+        Assert.False(Shown("ad: interstitial"));
+        Seconds(1.5f);
         Assert.True(Shown("ad: interstitial"));
-        Assert.True(Active("loadingImage"));
-        Seconds(6.5f);
         Assert.True(Active("MainMenuCanvas"));
         Assert.Empty(EngineHost.Errors);
     }
@@ -26,8 +29,10 @@ public class AdStatusTests : GameTest
     {
         Reply(STATUS, "3");
         SceneTable.Start();
-        Seconds(0.5f);
+        Seconds(0.6f);
         Assert.True(StartAdsHandler.IsFilePaid());
+        Assert.True(Active("MainMenuCanvas"));
+        Assert.False(Shown("ad: interstitial"));
         EngineHost.Printed.Clear();
         RequestElnonorAdsFull.GetInstance().ShowBannerAds(false);
         Assert.False(Shown("ad: banner shown"));
@@ -62,17 +67,12 @@ public class AdStatusTests : GameTest
     {
         StartAdsHandler.mIsFileIsBlocked = true;
         SceneTable.Start();
-        System.Collections.Generic.List<string> pictures = new System.Collections.Generic.List<string>();
-        for (int i = 0; i < 200; i++)
+        Seconds(0.1f);
+        for (int i = 0; i < 14; i++)
         {
-            EngineHost.RunFrame();
-            UnityEngine.UI.Image image;
-            if (Obj("loadingImage") != null && Obj("loadingImage").TryGetComponent(out image) && image.sprite != null && (pictures.Count == 0 || pictures[pictures.Count - 1] != image.sprite.texture.name))
-            {
-                pictures.Add(image.sprite.texture.name);
-            }
+            Seconds(0.2f);
+            Assert.Equal((i % 11 + 1).ToString(), PictureOf("loadingImage"));
         }
-        Assert.Equal(new[] { "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11", "1", "2", "3" }, pictures.GetRange(0, 14));
         Assert.False(Shown("ad: interstitial"));
         Assert.True(Active("MainMenuCanvas"));
     }
@@ -91,10 +91,13 @@ public class NewPictureTests : GameTest
         Reply("/pics/21.png", Picture());
         Reply("/pics/22.png", Picture());
         Reply(PICTURES, "http://pictures.example/pics/21.png#21#http://pictures.example/pics/22.png#22#");
-        GamePlayHandler game = ToPuzzle();
+        SceneTable.Start();
+        Seconds(0.5f);
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Images", "22.png")));
         Assert.Empty(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "TempImages")));
+        Restart();
         Assert.Equal(2, DownloadImage.GetNewImagesCount());
+        GamePlayHandler game = ToPuzzle();
         game.GetPattern(1);
         Assert.Equal("Hurray! We have added 2 puzzles. Keep on playing we are regularly updating this game.", TextOf("NewImagesText"));
         Assert.Equal("22/22", TextOf("ImageNoText"));

@@ -1,6 +1,7 @@
 // Stand-in for the Audience Network SDK's interstitial and rewarded video ads. No ad is fetched or
-// shown: a load succeeds at once, showing prints and then closes as when the player closes the ad. The
-// callback types are the SDK's own, in src/AudienceNetwork/.
+// shown: a load succeeds after one second of game time, as over the network (unless the ad is disposed
+// first); showing prints and then closes at once as when the player closes the ad. The callback types
+// are the SDK's own, in src/AudienceNetwork/.
 using System;
 using UnityEngine;
 
@@ -10,6 +11,7 @@ namespace AudienceNetwork
     {
         private readonly string mPlacementId;
         private bool mIsLoaded;
+        private bool mIsDisposed;
 
         public FBInterstitialAdBridgeCallback InterstitialAdDidLoad;
         public FBInterstitialAdBridgeErrorCallback InterstitialAdDidFailWithError;
@@ -23,11 +25,17 @@ namespace AudienceNetwork
 
         public bool LoadAd()
         {
-            mIsLoaded = true;
-            if (InterstitialAdDidLoad != null)
+            EngineHost.After(1, delegate
             {
-                InterstitialAdDidLoad();
-            }
+                if (!mIsDisposed)
+                {
+                    mIsLoaded = true;
+                    if (InterstitialAdDidLoad != null)
+                    {
+                        InterstitialAdDidLoad();
+                    }
+                }
+            });
             return true;
         }
 
@@ -46,10 +54,14 @@ namespace AudienceNetwork
             return true;
         }
 
-        public void Dispose() { mIsLoaded = false; }
+        public void Dispose()
+        {
+            mIsDisposed = true;
+            mIsLoaded = false;
+        }
     }
 
-    public class RewardedVideoAd : IDisposable
+    public class RewardedVideoAd
     {
         private readonly string mPlacementId;
 
@@ -64,14 +76,15 @@ namespace AudienceNetwork
 
         public bool LoadAd()
         {
-            EngineHost.Print("ad: rewarded video " + mPlacementId + " loaded");
-            if (RewardedVideoAdDidLoad != null)
+            EngineHost.After(1, delegate
             {
-                RewardedVideoAdDidLoad();
-            }
+                EngineHost.Print("ad: rewarded video " + mPlacementId + " loaded");
+                if (RewardedVideoAdDidLoad != null)
+                {
+                    RewardedVideoAdDidLoad();
+                }
+            });
             return true;
         }
-
-        public void Dispose() { }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads plugin (GoogleMobileAds.Api). No ad is fetched or shown: a load
-// succeeds at once, showing prints and then closes as when the player closes the ad, and a banner
-// prints when it is shown or hidden.
+// succeeds after one second of game time, as over the network; showing prints and then closes at once
+// as when the player closes the ad, and a banner prints when it is shown or hidden.
 using System;
 using UnityEngine;
 
@@ -13,10 +13,7 @@ namespace GoogleMobileAds.Api
         public static readonly AdSize Banner = new AdSize();
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message;
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     public class AdRequest
     {
@@ -41,11 +38,14 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest aRequest)
         {
-            mIsLoaded = true;
-            if (AdLoaded != null)
+            EngineHost.After(1, delegate
             {
-                AdLoaded(this, EventArgs.Empty);
-            }
+                mIsLoaded = true;
+                if (AdLoaded != null)
+                {
+                    AdLoaded(this, EventArgs.Empty);
+                }
+            });
         }
 
         public bool IsLoaded() { return mIsLoaded; }
@@ -76,10 +76,13 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest aRequest)
         {
-            if (AdLoaded != null)
+            EngineHost.After(1, delegate
             {
-                AdLoaded(this, EventArgs.Empty);
-            }
+                if (AdLoaded != null)
+                {
+                    AdLoaded(this, EventArgs.Empty);
+                }
+            });
         }
 
         public void Show() { EngineHost.Print("ad: banner shown at " + mPosition); }

@@ -1,6 +1,6 @@
 // Stand-in for the phone's side of Unity's Java bridge: the Unity activity, Android's package
 // manager, intents and toasts, and java.lang.String. Nothing is shown; what the phone would show is
-// printed. The app's package name and label are settings: GAME_PACKAGE_NAME and GAME_APP_LABEL.
+// printed. The app is the free one; only a test's own call changes its package name.
 using System;
 using UnityEngine;
 
@@ -38,15 +38,10 @@ namespace com.unity3d.player
 
     public class UnityPlayerActivity
     {
-        public static string PackageName
-        {
-            get { return Environment.GetEnvironmentVariable("GAME_PACKAGE_NAME") ?? "com.mmitpuzzles.picturepuzzle"; }
-        }
+        /// <summary>Set by tests only, which restore it.</summary>
+        public static string PackageName = "com.mmitpuzzles.picturepuzzle";
 
-        public static string Label
-        {
-            get { return Environment.GetEnvironmentVariable("GAME_APP_LABEL") ?? "Picture Puzzle"; }
-        }
+        public const string LABEL = "Picture Puzzle";
 
         public string getPackageName() { return PackageName; }
 
@@ -61,14 +56,10 @@ namespace com.unity3d.player
 
 namespace android.content.pm
 {
-    public class ApplicationInfo
-    {
-        public string packageName;
-    }
+    public class ApplicationInfo { }
 
     public class PackageInfo
     {
-        public string packageName;
         public ApplicationInfo applicationInfo;
     }
 
@@ -84,12 +75,12 @@ namespace android.content.pm
             {
                 throw new InvalidOperationException("android.content.pm.PackageManager$NameNotFoundException: " + aPackageName);
             }
-            return new PackageInfo { packageName = aPackageName, applicationInfo = new ApplicationInfo { packageName = aPackageName } };
+            return new PackageInfo { applicationInfo = new ApplicationInfo() };
         }
 
         public java.lang.String getApplicationLabel(ApplicationInfo aInfo)
         {
-            return new java.lang.String(com.unity3d.player.UnityPlayerActivity.Label);
+            return new java.lang.String(com.unity3d.player.UnityPlayerActivity.LABEL);
         }
     }
 }

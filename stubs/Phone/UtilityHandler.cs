@@ -1,10 +1,8 @@
 // Stand-in for the game's Android helper libraries (com.outsource.*, com.sharelibrary.*): messages,
 // dialogs, links, e-mail, the gallery/camera and country choosers, sharing and XML parsing. Dialogs and
 // pages are not shown: what the phone would show is printed.
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Xml;
 using UnityEngine;
@@ -122,17 +120,9 @@ namespace com.outsource.utility
 {
     public class CoutnryListHandler
     {
-        /// <summary>The country names from .NET's region data.</summary>
-        public static IEnumerable<string> Countries()
-        {
-            return CultureInfo.GetCultures(CultureTypes.SpecificCultures)
-                .Select(delegate (CultureInfo c) { try { return new RegionInfo(c.Name).EnglishName; } catch (ArgumentException) { return null; } })
-                .Where(delegate (string n) { return n != null; }).Distinct().OrderBy(delegate (string n) { return n; });
-        }
-
         public void showCountryListDialog(object aActivity, AndroidJavaProxy aCallback)
         {
-            com.unity3d.player.UnityPlayer.OpenChooser("country list (" + Countries().Count() + " countries)", aCallback, "selectedCountry");
+            com.unity3d.player.UnityPlayer.OpenChooser("country list", aCallback, "selectedCountry");
         }
     }
 

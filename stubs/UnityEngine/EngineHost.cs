@@ -1,11 +1,12 @@
 // Stand-in for Unity (UnityEngine): the frame loop, coroutines, scene loads and the engine's static
-// services (Application, Time, Input, Screen, PlayerPrefs, Debug, Resources, SceneManager).
+// services (Application, Time, Input, Screen, PlayerPrefs kept on disk, Debug, Resources, SceneManager).
 // EngineHost is the host's handle on it: run frames, find any object, reset the world.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text.Json;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
@@ -14,8 +15,7 @@ namespace UnityEngine
     internal sealed class CoroutineRun
     {
         public MonoBehaviour mOwner;
-        public IEnumerator mRoot;
-        public readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();
+        public IEnumerator mRoutine;
         public object mWait;
         public double mResumeAt;
         public int mFrame;
@@ -31,7 +31,7 @@ namespace UnityEngine
         internal static readonly List<MonoBehaviour> mBehaviours = new List<MonoBehaviour>();
         internal static readonly List<Object> mDestroyQueue = new List<Object>();
         private static readonly List<CoroutineRun> mRoutines = new List<CoroutineRun>();
-        private static readonly Dictionary<string, MethodInfo> mMessages = new Dictionary<string, MethodInfo>();
+        private static readonly List<Tuple<double, Action>> mLater = new List<Tuple<double, Action>>();
         internal static double mTime;
         private static int mFrame;
         private static string mPendingScene;
@@ -92,6 +92,7 @@ namespace UnityEngine
             mObjects.Clear();
             mBehaviours.Clear();
             mRoutines.Clear();
+            mLater.Clear();
             mDestroyQueue.Clear();
             mPendingScene = null;
             mTime = 0;
@@ -100,7 +101,7 @@ namespace UnityEngine
             Printed.Clear();
             Errors.Clear();
             HasQuit = false;
-            PlayerPrefs.mValues.Clear();
+            PlayerPrefs.mValues = null;
             Input.mHeld.Clear();
             Input.mDown.Clear();
             Input.mousePosition = Vector3.zero;
@@ -131,6 +132,11 @@ namespace UnityEngine
                 }
             }
             StepRoutines(false);
+            foreach (Tuple<double, Action> later in mLater.FindAll(delegate (Tuple<double, Action> l) { return mTime + 0.000001 >= l.Item1; }))
+            {
+                mLater.Remove(later);
+                later.Item2();
+            }
             StepRoutines(true);
             foreach (Object aObject in mDestroyQueue.ToArray())
             {
@@ -152,33 +158,28 @@ namespace UnityEngine
 
         internal static void CallMessage(MonoBehaviour aBehaviour, string aMessage)
         {
-            Type type = aBehaviour.GetType();
-            string key = type.FullName + ":" + aMessage;
-            MethodInfo method;
-            if (!mMessages.TryGetValue(key, out method))
+            MethodInfo method = null;
+            for (Type t = aBehaviour.GetType(); method == null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
-                for (Type t = type; method == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                {
-                    method = t.GetMethod(aMessage, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-                }
-                mMessages[key] = method;
-            }
-            if (method == null)
-            {
-                return;
+                method = t.GetMethod(aMessage, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
             }
             try
             {
-                object result = method.Invoke(aBehaviour, null);
-                if (result is IEnumerator)
+                if (method != null)
                 {
-                    aBehaviour.StartCoroutine((IEnumerator)result);
+                    method.Invoke(aBehaviour, null);
                 }
             }
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException);
             }
+        }
+
+        /// <summary>Runs the action in the first frame once that much game time has passed: a stand-in's answer that takes a while.</summary>
+        internal static void After(float aSeconds, Action aAction)
+        {
+            mLater.Add(Tuple.Create(mTime + aSeconds, aAction));
         }
 
         internal static GameObject FindOrCreate(string aKey, Predicate<GameObject> aMatch, Action<GameObject> aInit)
@@ -263,23 +264,21 @@ namespace UnityEngine
             }
         }
 
-        internal static CoroutineRun StartRoutine(MonoBehaviour aOwner, IEnumerator aRoutine)
+        internal static void StartRoutine(MonoBehaviour aOwner, IEnumerator aRoutine)
         {
-            CoroutineRun run = new CoroutineRun { mOwner = aOwner, mRoot = aRoutine };
-            run.mStack.Push(aRoutine);
+            CoroutineRun run = new CoroutineRun { mOwner = aOwner, mRoutine = aRoutine };
             Advance(run);
             if (!run.mIsDone)
             {
                 mRoutines.Add(run);
             }
-            return run;
         }
 
         internal static void StopRoutine(MonoBehaviour aOwner, IEnumerator aRoutine)
         {
             foreach (CoroutineRun run in mRoutines)
             {
-                if (run.mOwner == (object)aOwner && run.mRoot == aRoutine)
+                if (run.mOwner == (object)aOwner && run.mRoutine == aRoutine)
                 {
                     run.mIsDone = true;
                 }
@@ -320,48 +319,28 @@ namespace UnityEngine
             {
                 return ((WWW)aRun.mWait).WaitUntilDone();
             }
-            if (aRun.mWait is Coroutine)
-            {
-                return ((Coroutine)aRun.mWait).mRun.mIsDone;
-            }
             return true;
         }
 
         private static void Advance(CoroutineRun aRun)
         {
             aRun.mFrame = mFrame;
-            while (!aRun.mIsDone)
+            try
             {
-                IEnumerator top = aRun.mStack.Peek();
-                bool isMoved;
-                try
+                aRun.mIsDone = !aRun.mRoutine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                aRun.mIsDone = true;
+            }
+            if (!aRun.mIsDone)
+            {
+                aRun.mWait = aRun.mRoutine.Current;
+                if (aRun.mWait is WaitForSeconds)
                 {
-                    isMoved = top.MoveNext();
+                    aRun.mResumeAt = mTime + ((WaitForSeconds)aRun.mWait).mSeconds;
                 }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    aRun.mIsDone = true;
-                    return;
-                }
-                if (!isMoved)
-                {
-                    aRun.mStack.Pop();
-                    aRun.mIsDone = aRun.mStack.Count == 0;
-                    continue;
-                }
-                object current = top.Current;
-                if (current is IEnumerator)
-                {
-                    aRun.mStack.Push((IEnumerator)current);
-                    continue;
-                }
-                aRun.mWait = current;
-                if (current is WaitForSeconds)
-                {
-                    aRun.mResumeAt = mTime + ((WaitForSeconds)current).mSeconds;
-                }
-                return;
             }
         }
     }
@@ -372,7 +351,7 @@ namespace UnityEngine
         public static float deltaTime { get { return EngineHost.FRAME_TIME; } }
     }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -386,7 +365,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode aKey) { return mDown.Contains(aKey); }
     }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+    public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
 
     public static class Screen
     {
@@ -395,7 +374,7 @@ namespace UnityEngine
         public static ScreenOrientation orientation { get; set; }
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
@@ -426,14 +405,42 @@ namespace UnityEngine
         public static void Quit() { EngineHost.HasQuit = true; }
     }
 
+    /// <summary>Kept as JSON in one file in the app's storage: read on first use, written on each set.</summary>
     public static class PlayerPrefs
     {
-        internal static readonly Dictionary<string, object> mValues = new Dictionary<string, object>();
+        internal static Dictionary<string, object> mValues;
 
-        public static int GetInt(string aKey, int aDefault) { object v; return mValues.TryGetValue(aKey, out v) && v is int ? (int)v : aDefault; }
-        public static void SetInt(string aKey, int aValue) { mValues[aKey] = aValue; }
-        public static string GetString(string aKey, string aDefault) { object v; return mValues.TryGetValue(aKey, out v) && v is string ? (string)v : aDefault; }
-        public static void SetString(string aKey, string aValue) { mValues[aKey] = aValue; }
+        private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "playerprefs.json"); } }
+
+        private static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (mValues == null)
+                {
+                    mValues = new Dictionary<string, object>();
+                    if (File.Exists(FilePath))
+                    {
+                        foreach (KeyValuePair<string, JsonElement> pair in JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath)))
+                        {
+                            mValues[pair.Key] = pair.Value.ValueKind == JsonValueKind.Number ? (object)pair.Value.GetInt32() : pair.Value.GetString();
+                        }
+                    }
+                }
+                return mValues;
+            }
+        }
+
+        private static void Set(string aKey, object aValue)
+        {
+            Values[aKey] = aValue;
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(mValues));
+        }
+
+        public static int GetInt(string aKey, int aDefault) { object v; return Values.TryGetValue(aKey, out v) && v is int ? (int)v : aDefault; }
+        public static void SetInt(string aKey, int aValue) { Set(aKey, aValue); }
+        public static string GetString(string aKey, string aDefault) { object v; return Values.TryGetValue(aKey, out v) && v is string ? (string)v : aDefault; }
+        public static void SetString(string aKey, string aValue) { Set(aKey, aValue); }
     }
 
     public static class Debug
@@ -484,7 +491,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {

@@ -209,10 +209,7 @@ namespace UnityEngine
         public bool enabled = true;
     }
 
-    public sealed class Coroutine : YieldInstruction
-    {
-        internal CoroutineRun mRun;
-    }
+    public sealed class Coroutine : YieldInstruction { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -220,7 +217,8 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator aRoutine)
         {
-            return new Coroutine { mRun = EngineHost.StartRoutine(this, aRoutine) };
+            EngineHost.StartRoutine(this, aRoutine);
+            return new Coroutine();
         }
 
         /// <summary>Starts a method of this script by name, private ones too.</summary>

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public enum TextureFormat { ARGB32 = 5, RGBA32 = 4 }
 
-    public enum TextureWrapMode { Repeat, Clamp }
+    public enum TextureWrapMode { Repeat }
 
     public class Texture : Object
     {
@@ -119,12 +119,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D aTexture, Rect aRect, Vector2 aPivot)
         {
-            return new Sprite { texture = aTexture, rect = aRect, pivot = aPivot };
+            return new Sprite { texture = aTexture };
         }
     }
 
