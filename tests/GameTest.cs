@@ -179,7 +179,8 @@ public abstract class GameTest
         return Play(ToPuzzle(), aPattern, aMode, aGrid);
     }
 
-    protected static GamePlayHandler Play(GamePlayHandler game, int aPattern, int aMode, int aGrid)
+    /// <summary>Sets up and starts a round, then lets the preview and scatter run (aSeconds).</summary>
+    protected static GamePlayHandler Play(GamePlayHandler game, int aPattern, int aMode, int aGrid, float aSeconds = 3.5f)
     {
         game.GetPattern(aPattern);
         game.GetPattern(aPattern);
@@ -187,7 +188,7 @@ public abstract class GameTest
         Script<Slider>("GridSlider").value = aGrid;
         game.OnGridValueChanged();
         game.PlayButtonClicked();
-        Seconds(3.5f);
+        Seconds(aSeconds);
         return game;
     }
 

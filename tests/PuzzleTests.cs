@@ -111,13 +111,7 @@ public class PuzzleTests : GameTest
     [Fact]
     public void TimeAndMoveLimitsFollowLayoutAndGrid()
     {
-        GamePlayHandler game = ToPuzzle();
-        game.GetPattern(3);
-        game.GetPattern(3);
-        game.OnModeValueChange(2);
-        Script<Slider>("GridSlider").value = 4;
-        game.OnGridValueChanged();
-        game.PlayButtonClicked();
+        GamePlayHandler game = Play(ToPuzzle(), 3, 2, 4, 0);
         Until(delegate { return TextOf("TimerText") != "00:00"; });
         Assert.Equal("05:20", TextOf("TimerText"));
         Play(game, 1, 3, 4);
