@@ -101,6 +101,14 @@ public class CardTests : GameTest
         Assert.Equal(third, TextOf("upperImageText1"));
         Assert.Equal(third, WhatsappQuotsHandler.GetQuotation());
         Assert.False(Active("MsgCanvas"));
+        bool loaded = false;
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += delegate { loaded = true; };
+        card.ButtonClicked(2);
+        EngineHost.PressBack();
+        Seconds(0.6f);
+        Assert.False(Active("MsgCanvas"));
+        Assert.False(loaded);
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]

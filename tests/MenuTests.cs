@@ -81,11 +81,15 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void TheNotificationToggleFlipsTheLabelAndTheStoredStatus()
+    public void TheNotificationToggleFlipsTheLabelAndTheStatusKeptAcrossRuns()
     {
         ToMainMenu(false);
         Assert.Equal("Notification on", TextOf("NotificationStatusText"));
         Menu().HandleNotification();
+        Assert.Equal("Notification off", TextOf("NotificationStatusText"));
+        Assert.False(AlertHandlerPlugin.GetInstance().GetNotificationStatus());
+        Restart();
+        ToMainMenu(false);
         Assert.Equal("Notification off", TextOf("NotificationStatusText"));
         Assert.False(AlertHandlerPlugin.GetInstance().GetNotificationStatus());
         Menu().HandleNotification();

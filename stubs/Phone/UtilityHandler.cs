@@ -3,6 +3,7 @@
 // pages are not shown: what the phone would show is printed.
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Xml;
 using UnityEngine;
@@ -145,19 +146,34 @@ namespace com.sharelibrary.sharelibrary
 
 namespace com.mmitpuzzles.alarmservices
 {
-    /// <summary>The daily notification: its messages and on/off status, kept while the app runs.</summary>
+    /// <summary>The daily notification: its messages while the app runs, and its on/off status, kept in one file in the app's storage.</summary>
     public class ElnonorNotificationHandler
     {
         public static string[] mMessages;
         public static string mStatus;
 
+        private static string StatusFile { get { return Path.Combine(Application.persistentDataPath, "notification_status.txt"); } }
+
+        /// <summary>The status, read from the app's storage when none is known yet.</summary>
+        private static string Status
+        {
+            get
+            {
+                if (mStatus == null && File.Exists(StatusFile))
+                {
+                    mStatus = File.ReadAllText(StatusFile);
+                }
+                return mStatus;
+            }
+        }
+
         /// <summary>Keeps the messages; the status only when none is kept yet.</summary>
         public void RegisterEvent(object aActivity, string aTitle, string aSubTitle, string aSummary, string aStatus)
         {
             mMessages = new string[] { aTitle, aSubTitle, aSummary };
-            if (mStatus == null)
+            if (Status == null)
             {
-                mStatus = aStatus;
+                SetNotificationStatus(aActivity, aStatus);
             }
             EngineHost.Print("phone: notification registered: " + aTitle);
         }
@@ -173,9 +189,13 @@ namespace com.mmitpuzzles.alarmservices
             EngineHost.Print("phone: notifications cancelled");
         }
 
-        public void SetNotificationStatus(object aActivity, string aStatus) { mStatus = aStatus; }
+        public void SetNotificationStatus(object aActivity, string aStatus)
+        {
+            mStatus = aStatus;
+            File.WriteAllText(StatusFile, aStatus);
+        }
 
-        public string GetNotificationStatus(object aActivity) { return mStatus == "1" ? "1" : "0"; }
+        public string GetNotificationStatus(object aActivity) { return Status == "1" ? "1" : "0"; }
     }
 
     public class NotificationListHandler

@@ -285,11 +285,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Moves on the coroutines that are due; as in Unity, one ends once its object is destroyed or inactive.</summary>
         private static void StepRoutines(bool aIsEndOfFrame)
         {
             foreach (CoroutineRun run in mRoutines.ToArray())
             {
-                if (run.mOwner.mIsDestroyed)
+                if (run.mOwner.mIsDestroyed || !run.mOwner.gameObject.activeInHierarchy)
                 {
                     run.mIsDone = true;
                 }
