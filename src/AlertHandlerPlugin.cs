@@ -162,7 +162,7 @@ public static AlertHandlerPlugin GetInstance()
 		AndroidJavaClass jc = new AndroidJavaClass("com.outsource.alerthandler.UtilityHandler");
 		AndroidJavaObject jo1 = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
 		AndroidJavaObject array1 = jo1.Call<AndroidJavaObject>("GetData1");
-		if (array1.GetRawObject().ToInt32()!=0)
+		if (array1 != null && array1.GetRawObject() != IntPtr.Zero)
 		{
 			string[] strArray = AndroidJNIHelper.ConvertFromJNIArray<string[]>(array1.GetRawObject());
 
@@ -175,7 +175,10 @@ public static AlertHandlerPlugin GetInstance()
         else
 		{
 		}
-		array1.Dispose ();
+		if (array1 != null)
+		{
+			array1.Dispose ();
+		}
 		jc.Dispose ();
 		return mCategoryArray;
 	}
@@ -251,7 +254,7 @@ public static AlertHandlerPlugin GetInstance()
 		AndroidJavaClass jc = new AndroidJavaClass("com.outsource.alerthandler.UtilityHandler");
 		AndroidJavaObject jo1 = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
 		AndroidJavaObject array1 = jo1.Call<AndroidJavaObject>("GetshuffledArray",aTotalElements);
-		if (array1.GetRawObject().ToInt32()!=0)
+		if (array1 != null && array1.GetRawObject() != IntPtr.Zero)
 		{
 			string[] strArray = AndroidJNIHelper.ConvertFromJNIArray<string[]>(array1.GetRawObject());
 			
@@ -264,7 +267,10 @@ public static AlertHandlerPlugin GetInstance()
         else
 		{
 		}
-		array1.Dispose ();
+		if (array1 != null)
+		{
+			array1.Dispose ();
+		}
 		jc.Dispose ();
 		return mCategoryArray;
 	}

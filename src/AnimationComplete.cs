@@ -20,9 +20,11 @@ public class AnimationComplete : MonoBehaviour {
 
 	public void AnimationCompleteEvent()
 	{
-		// Checked for null because invoking an event with no subscribers throws.
+		// Checked for null because invoking an event with no subscribers throws. Listeners are
+		// raised once and then all removed, since each showing of the clip subscribes anew.
 		if (_mAnimationComplete != null) {
 						_mAnimationComplete ();
+						_mAnimationComplete = null;
 				}
 	}
 }

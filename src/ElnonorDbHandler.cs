@@ -278,9 +278,12 @@ public class ElnonorDbHandler : MonoBehaviour
         // CharSequence.
         AndroidJavaObject javaString = new AndroidJavaObject("java.lang.String", aText);
 
-        // The 1000 is handed to makeText unchanged as its duration argument.
-        AndroidJavaObject toast = Toast.CallStatic<AndroidJavaObject>("makeText", activity, javaString, 1000);
+        // A toast is made and shown on the UI thread, since the engine's thread has no looper.
+        activity.Call("runOnUiThread", new AndroidJavaRunnable(delegate
+        {
+            AndroidJavaObject toast = Toast.CallStatic<AndroidJavaObject>("makeText", activity, javaString, Toast.GetStatic<int>("LENGTH_SHORT"));
 
-        toast.Call("show");
+            toast.Call("show");
+        }));
     }
 }

@@ -27,10 +27,10 @@ public class FallImage : MonoBehaviour {
 		
 		// Speed is in world units per second along x only; the arc adds vertical travel.
 		float nextX 		= Mathf.MoveTowards (transform.position.x, xF, mSpeed * Time.deltaTime);
-		float baseY 		= Mathf.Lerp (mStartPos.y, mTargetPos.y, (nextX - x0) / dist);
-		// Peaks at mArcHeight halfway, e.g. x0=0, xF=10, nextX=5 gives 100*5*(-5)/(-25)=100; equal
-		// x at start and target gives NaN.
-		float arc			= mArcHeight * (nextX - x0) * (nextX - xF) / (-0.25f * dist * dist);
+		// With equal x at start and target there is no arc: the object goes straight to the target.
+		float baseY 		= Mathf.Lerp (mStartPos.y, mTargetPos.y, dist == 0 ? 1 : (nextX - x0) / dist);
+		// Peaks at mArcHeight halfway, e.g. x0=0, xF=10, nextX=5 gives 100*5*(-5)/(-25)=100.
+		float arc			= dist == 0 ? 0 : mArcHeight * (nextX - x0) * (nextX - xF) / (-0.25f * dist * dist);
 		
 		mNextPos 			= new Vector3 (nextX, baseY + arc, transform.position.z);
 		GetComponent<Transform> ().position = mNextPos;

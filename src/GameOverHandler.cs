@@ -19,10 +19,6 @@ public class GameOverHandler : MonoBehaviour {
 
     public static int       mCurrentScore        = 0;
 
-    /// <summary>
-    /// This is compared with the best score passed in, and written as LocalTopScore when it is
-    /// higher.
-    /// </summary>
     public static int       mLevelNo             = 4;
 
     public static string    mLocalPlayerName     = string.Empty;
@@ -52,7 +48,7 @@ public class GameOverHandler : MonoBehaviour {
     //-------------------------------------------------------------------------
     public static GameOverHandler GetInstance()
     {
-        return mGameOverDialog.GetComponentInChildren<GameOverHandler>();
+        return mGameOverDialog.GetComponentInChildren<GameOverHandler>(true);
     }
 
     //-------------------------------------------------------------------------
@@ -72,10 +68,10 @@ public class GameOverHandler : MonoBehaviour {
         mCurrentScore   = aCurrentLocalScore;
         mLocalPlayerName    = aPlayerName;
 
-        // This stores mLevelNo, not the current score, as the new local top.
-        if (mLevelNo > mLocalBestScore)
+        // The current score becomes the new local top when it beats the best score passed in.
+        if (mCurrentScore > mLocalBestScore)
         {
-            PlayerPrefs.SetInt("LocalTopScore", mLevelNo);
+            PlayerPrefs.SetInt("LocalTopScore", mCurrentScore);
         }
 
         // Show Game Over
@@ -103,9 +99,9 @@ public class GameOverHandler : MonoBehaviour {
         mCurrentScore       = aCurrentLocalScore;
         mLocalPlayerName    = aPlayerName;
 
-        if (mLevelNo > mLocalBestScore)
+        if (mCurrentScore > mLocalBestScore)
         {
-            PlayerPrefs.SetInt("LocalTopScore", mLevelNo);
+            PlayerPrefs.SetInt("LocalTopScore", mCurrentScore);
         }
 
         // Show Game Over

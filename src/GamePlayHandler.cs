@@ -865,7 +865,8 @@ public class GamePlayHandler : MonoBehaviour
     /// Shuffles tile positions for the switch and slider layouts. This is a Fisher-Yates pass that
     /// leaves the hidden slider tile's index in place: the swap is skipped at that position or when
     /// it is the random pick. As a result the hidden tile starts in its own slot and the blank
-    /// begins there.
+    /// begins there. A slider layout can only be solved from an even number of swaps, so an odd
+    /// count gets one more swap of two shown tiles.
     /// </summary>
     private IEnumerator ResetSwitchImagePos()
     {
@@ -873,6 +874,7 @@ public class GamePlayHandler : MonoBehaviour
         for (int m = 0; m < mTiles.Count; m++)
             tilesIndexes[m] = m;
         System.Random random = new System.Random();
+        int swaps = 0;
         for (int i = 0; i < tilesIndexes.Length; i++)
         {
             if (mRandomSliderImage != i)
@@ -883,8 +885,17 @@ public class GamePlayHandler : MonoBehaviour
                 {
                     tilesIndexes[i] = tilesIndexes[ind];
                     tilesIndexes[ind] = temp;
+                    swaps += ind != i ? 1 : 0;
                 }
             }
+        }
+        if (ECurrentPattern == EPatterns.ESlider && swaps % 2 == 1)
+        {
+            int first = mRandomSliderImage == 0 ? 1 : 0;
+            int second = mRandomSliderImage <= 1 ? 2 : 1;
+            int temp = tilesIndexes[first];
+            tilesIndexes[first] = tilesIndexes[second];
+            tilesIndexes[second] = temp;
         }
         // Waits a frame before moving the images, so the layout from PlayButtonClicked has been
         // applied.
@@ -1364,8 +1375,7 @@ public class GamePlayHandler : MonoBehaviour
     /// <summary>
     /// Shows the completed overlay, then chains completion audio, an interstitial and the ad-closed
     /// callback; Update only opens the share canvas once that callback sets mIsGameCompleted. Each
-    /// call adds new handlers to static events and none are removed here, so a later game raises
-    /// every earlier handler as well.
+    /// call adds new handlers to static events, which remove their listeners once raised.
     /// </summary>
     private void HandleGameComplete()
     {

@@ -64,6 +64,12 @@ public class LevelListHandlerClickEvent : MonoBehaviour {
 		mBlockEvent = false;
 		
 	}
+
+	// The wait above ends with its item, when the list is rebuilt or the scene changes, so the
+	// block is released here.
+	void OnDisable () {
+		mBlockEvent = false;
+	}
 	
 	public void ListItemClicked(int aId)
 	{

@@ -25,14 +25,15 @@ public class MoveCoinImage : MonoBehaviour {
 
 		float x0 			= mStartPos.x;
 		float xF 			= mTargetPos.x;
-		// If start and target share the same x, dist is zero and the divisions below produce NaN.
+		// If start and target share the same x, dist is zero: there is no arc and the element goes
+		// straight to the target.
 		float dist 			= xF - x0;
 		
 		float nextX 		= Mathf.MoveTowards (this.GetComponent<RectTransform> ().anchoredPosition.x, xF, mSpeed * Time.deltaTime);
-		float baseY 		= Mathf.Lerp (mStartPos.y, mTargetPos.y, (nextX - x0) / dist);
+		float baseY 		= Mathf.Lerp (mStartPos.y, mTargetPos.y, dist == 0 ? 1 : (nextX - x0) / dist);
 		// The parabola is zero at both ends and equals mArcHeight at the midpoint: with x0=0,
 		// xF=100, nextX=50 the arc is 1*50*(-50)/(-2500)=1.
-		float arc			= mArcHeight * (nextX - x0) * (nextX - xF) / (-0.25f * dist * dist);
+		float arc			= dist == 0 ? 0 : mArcHeight * (nextX - x0) * (nextX - xF) / (-0.25f * dist * dist);
 		
 		mNextPos 			= new Vector2 (nextX, baseY + arc);
 		transform.rotation 	= LookAt2D (mNextPos - this.GetComponent<RectTransform> ().anchoredPosition);

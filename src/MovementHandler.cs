@@ -62,9 +62,7 @@ public class MovementHandler : MonoBehaviour {
 		if (mIsLeftOrRight) {
 			mObjPos.x = mMoveX;
 		} else {
-			// When not in right mode only y is written, and mMoveY never changes, so the object
-			// stays in place.
-			mObjPos.y = mMoveY;
+			mObjPos.x = mMoveX;
 		}
 
 		this.gameObject.transform.position = mObjPos;

@@ -133,7 +133,10 @@ public class MsgListHandler : MonoBehaviour {
 
     public void ShowMessages()
     {
-		// Each call adds one more subscription to these two click events.
+		// Removed first, so that these two click events hold one subscription however often this
+		// runs; OnDestroy removes it.
+		LevelListHandlerClickEvent._ListItemClicked -= ListItemClicked;
+		LevelListHandlerClickEvent._ListItemCheckBoxClicked -= CheckBoxClicked;
 		LevelListHandlerClickEvent._ListItemClicked += ListItemClicked;
 		LevelListHandlerClickEvent._ListItemCheckBoxClicked += CheckBoxClicked;
 		mOldContentListSize = new Vector2(0, 0);
@@ -157,6 +160,11 @@ public class MsgListHandler : MonoBehaviour {
         LoadOrRefreshList();
         ChangeTitleIcon();
     }
+
+	void OnDestroy () {
+		LevelListHandlerClickEvent._ListItemClicked -= ListItemClicked;
+		LevelListHandlerClickEvent._ListItemCheckBoxClicked -= CheckBoxClicked;
+	}
 
 	public void CheckBoxClicked(int aCheckBox) {
 			mSelectedIndex = aCheckBox;
@@ -192,7 +200,9 @@ public class MsgListHandler : MonoBehaviour {
     {
 		RequestElnonorAdsFull.AdClosedDelegate lAdClosedHandler = null;
 		lAdClosedHandler = delegate () {
-			// Once the interstitial closes, the selection event fires with null.
+			// Once the interstitial closes, the selection event fires with null, and this handler
+			// is removed.
+			RequestElnonorAdsFull._mClosedAd -= lAdClosedHandler;
 			_mSelectionOfRecord(null);
 		};
 

@@ -100,11 +100,12 @@ public class ScreenshotHandler : MonoBehaviour
     private void Save_Screenshot(Texture2D screenshot)
     {
         // The timestamp makes each file name distinct.
-        string filename = Application.persistentDataPath + "/" + System.DateTime.Now.ToString("dd-MM-yyyy_HH:mm:ss") + "_" + ScreenshotName;
+        string filename = Application.persistentDataPath + "/" + System.DateTime.Now.ToString("dd-MM-yyyy_HH-mm-ss") + "_" + ScreenshotName;
         // Removes at most one earlier PNG whose path contains the name. This runs before the
         // write, so the new file is kept.
         DeleteExistScreenshot(ScreenshotName);
         File.WriteAllBytes(filename, screenshot.EncodeToPNG());
+        Destroy(screenshot);
         StartCoroutine(DelayedShare_Image(filename));
     }
 

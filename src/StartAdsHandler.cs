@@ -261,6 +261,11 @@ public class StartAdsHandler : MonoBehaviour
     {
     }
 
+    void OnDestroy()
+    {
+        RequestElnonorAdsFull._mClosedAd -= callBackFromGoogleAds;
+    }
+
     public static string GetGoogleId()
     {
         return PlayerPrefs.GetString("GOOGLE_AD", GOOGLE_INTERESTITIAL);

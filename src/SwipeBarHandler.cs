@@ -25,8 +25,9 @@ public class SwipeBarHandler : MonoBehaviour {
 	}
 
 	public void LeftEndReached() {
-		// Both ends behave the same: true shows right_swipe, false shows left_swipe, and then the
-		// flag flips.
+		// Each end sets the flag first, so the left end always shows right_swipe and the right end
+		// left_swipe; then the flag flips.
+		mLeftOrRight = true;
 		if (mLeftOrRight) {
 			ChangeIcon("leftMoveImage", "game_play/whatsapp/right_swipe");
 		} else {
@@ -36,6 +37,7 @@ public class SwipeBarHandler : MonoBehaviour {
 	}
 
 	public void RightEndReached() {
+		mLeftOrRight = false;
 		if (mLeftOrRight) {
 			ChangeIcon("leftMoveImage", "game_play/whatsapp/right_swipe");
 		} else {

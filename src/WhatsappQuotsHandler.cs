@@ -207,7 +207,7 @@ public class WhatsappQuotsHandler : MonoBehaviour
     {
         // Only works after Start or ShowShareCanvas has set mWhatsAppContainer and while the
         // container holds this component.
-        return mWhatsAppContainer.GetComponentInChildren<WhatsappQuotsHandler>();
+        return mWhatsAppContainer.GetComponentInChildren<WhatsappQuotsHandler>(true);
     }
 
     //-------------------------------------------------------------------------
@@ -584,7 +584,7 @@ public class WhatsappQuotsHandler : MonoBehaviour
     public void HandleTextSelected()
     {
         // Unsubscribes so later selections do not trigger more ads. BUTTON_EDIT_QUOT subscribes
-        // again each time it is clicked.
+        // again each time it is clicked, once.
         MsgListHandler._mSelectionOfRecord  -= recordSelected;
         PlayerPrefs.SetString(WhatsappQuotsHandler.PREFEB_MESSAGE, mMsg);
         mWhatsAppQuotes.SetActive(false);
@@ -614,6 +614,8 @@ public class WhatsappQuotsHandler : MonoBehaviour
 
             case BUTTON_EDIT_QUOT:
                 mWhatsAppQuotes.SetActive(true);
+                // Removed first, since a list closed with back leaves the subscription in place.
+                MsgListHandler._mSelectionOfRecord  -= recordSelected;
                 MsgListHandler._mSelectionOfRecord  += recordSelected;
                 break;
 

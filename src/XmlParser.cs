@@ -59,7 +59,7 @@ public class XmlParser : MonoBehaviour
 		AndroidJavaClass jc = new AndroidJavaClass("com.outsource.alerthandler.UtilityHandler");
 		AndroidJavaObject jo1 = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
 		AndroidJavaObject array1 = jo1.Call<AndroidJavaObject>("getTagArray");
-		if (array1.GetRawObject().ToInt32()!=0)
+		if (array1 != null && array1.GetRawObject() != IntPtr.Zero)
 		{
 			string[] strArray = AndroidJNIHelper.ConvertFromJNIArray<string[]>(array1.GetRawObject());
 			
@@ -72,7 +72,11 @@ public class XmlParser : MonoBehaviour
         else
 		{
 		}
-        array1.Dispose();
+        if (array1 != null)
+        {
+            array1.Dispose();
+        }
+        jo1.Dispose();
         jc.Dispose();
         return mTagArray;
 	}
@@ -84,7 +88,7 @@ public class XmlParser : MonoBehaviour
         AndroidJavaClass jc = new AndroidJavaClass("com.outsource.alerthandler.UtilityHandler");
         AndroidJavaObject jo1 = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
 		AndroidJavaObject array1 = jo1.Call<AndroidJavaObject>("getValueArray");
-		if (array1.GetRawObject().ToInt32()!=0)
+		if (array1 != null && array1.GetRawObject() != IntPtr.Zero)
 		{
 			string[] strArray = AndroidJNIHelper.ConvertFromJNIArray<string[]>(array1.GetRawObject());
 			
@@ -97,7 +101,11 @@ public class XmlParser : MonoBehaviour
         else
 		{
 		}
-        array1.Dispose();
+        if (array1 != null)
+        {
+            array1.Dispose();
+        }
+        jo1.Dispose();
         jc.Dispose();
         return mValueArray;
 	}
@@ -139,6 +147,7 @@ public class XmlParser : MonoBehaviour
 
 
         jo1.Call("FetchXmlAndParse",aUrl,jo,new XMlParsingCallback(),false);
+        jo1.Dispose();
 	}
 	
 	public void startParsingFromData(string aData)
@@ -146,6 +155,7 @@ public class XmlParser : MonoBehaviour
 		AndroidJavaObject jo1 = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
         jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		jo1.Call("FetchXmlAndParseFromString",aData,jo,new XMlParsingCallback1(),false);
+		jo1.Dispose();
 	}
 
 

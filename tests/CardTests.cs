@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -109,6 +110,10 @@ public class CardTests : GameTest
         Assert.False(Active("MsgCanvas"));
         Assert.False(loaded);
         Assert.Empty(EngineHost.Errors);
+        card.ButtonClicked(2);
+        Script<LevelListHandlerClickEvent>("listPanel1").ListItemClicked(0);
+        EngineHost.RunFrame();
+        Assert.Null(typeof(MsgListHandler).GetField("_mSelectionOfRecord", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
     }
 
     [Fact]

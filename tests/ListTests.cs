@@ -70,7 +70,6 @@ public class ListTests : GameTest
         list = OpenTruthOrDare();
         Assert.Equal("D", TextOf("list4"));
         Script<LevelListHandlerClickEvent>("panel1").ListItemClicked(0);
-        Seconds(0.4f);
         Assert.Equal("A", TextOf("InputDialog"));
         Assert.Equal("TRUTH", TextOf("title_text_input_dlg"));
         Type("InputDialog", "A2");

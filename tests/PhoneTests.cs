@@ -18,7 +18,7 @@ public class PhoneTests : GameTest
         Assert.Equal("Name : Bo", TextOf("local_top_score_name"));
         Assert.Equal("Best Score : 3", TextOf("local_top_score"));
         Assert.Equal("Current Score : 7", TextOf("local_current_score"));
-        Assert.Equal(4, PlayerPrefs.GetInt("LocalTopScore", 0));
+        Assert.Equal(7, PlayerPrefs.GetInt("LocalTopScore", 0));
         EngineHost.RunFrames(2);
         Assert.Equal("Name : Ann", TextOf("global_top_score_name"));
         Assert.Equal("Country : India", TextOf("global_player_country"));
@@ -34,8 +34,9 @@ public class PhoneTests : GameTest
         }
 
         Reply(SCORE, "Cy<br/>Peru");
-        dialog.showGameOverDialogWithoutNextLevelButon(1, 9, "Bo");
+        dialog.showGameOverDialogWithoutNextLevelButon(12, 9, "Bo");
         EngineHost.RunFrames(2);
+        Assert.Equal(12, PlayerPrefs.GetInt("LocalTopScore", 0));
         Assert.Equal("Game Over", TextOf("game_over_title"));
         Assert.Equal("Name : Ann", TextOf("global_top_score_name"));
         Assert.False(Active("nextLevelGameOverDlg"));
@@ -200,6 +201,9 @@ public class PhoneTests : GameTest
         fall.mSpeed = 200;
         Seconds(1);
         Assert.Equal(new Vector3(100, 50, 5), drop.transform.position);
+        drop.AddComponent<FallImage>().mTargetPos = new Vector3(100, 80, 0);
+        EngineHost.RunFrames(2);
+        Assert.Equal(new Vector3(100, 80, 5), drop.transform.position);
 
         GameObject mover = new GameObject("mover");
         MovementHandler movement = mover.AddComponent<MovementHandler>();
@@ -209,6 +213,9 @@ public class PhoneTests : GameTest
         Assert.Equal(10, xs.Max());
         Assert.Equal(0, xs.Min());
         Assert.Equal(new float[] { 2, 4, 6, 8, 10, 8, 6, 4 }, xs.Take(8));
+        movement.mIsLeftOrRight = false;
+        xs = Enumerable.Range(0, 20).Select(delegate (int i) { EngineHost.RunFrame(); return mover.transform.position.x; }).ToArray();
+        Assert.Equal(new float[] { -2, -4, -6, -8, -10, -8 }, xs.Take(6));
 
         int completed = 0;
         AnimationComplete._mAnimationComplete += delegate { completed++; };

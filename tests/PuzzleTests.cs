@@ -90,6 +90,13 @@ public class PuzzleTests : GameTest
         Play(game, 3, 1, 4);
         Assert.Equal(1, Enumerable.Range(0, 16).Count(delegate (int i) { return !Active("Img_" + i); }));
         Assert.True(Active("Img_15"));
+        for (int round = 0; round < 16; round++)
+        {
+            Play(game, 3, 1, 3);
+            slots = Enumerable.Range(0, 9).Select(delegate (int i) { return Active("Img_" + i) ? SlotOf("Img_" + i, 3) : i; }).ToArray();
+            int inversions = Enumerable.Range(0, 9).Sum(delegate (int i) { return Enumerable.Range(i + 1, 8 - i).Count(delegate (int j) { return slots[i] > slots[j]; }); });
+            Assert.True(inversions % 2 == 0, "a slide layout that cannot be solved");
+        }
     }
 
     [Fact]
@@ -138,6 +145,13 @@ public class PuzzleTests : GameTest
         Assert.Equal("1", PictureOf("ShareImage"));
         Assert.Equal("Do not let your hearts be troubled. Trust in God; trust also in me.", TextOf("QuotText"));
         Seconds(1);
+        Assert.False(Active("GameOverImage"));
+        game.ButtonClicked(4);
+        Seconds(0.1f);
+        Script<MainMenuHandler>("MainMenuCanvas").ButtonClicked(8);
+        Seconds(0.5f);
+        Solve(Play(Script<GamePlayHandler>("GameCanvas"), 1, 1, 2), 2);
+        Seconds(1.1f);
         Assert.False(Active("GameOverImage"));
         Assert.Empty(EngineHost.Errors);
     }

@@ -45,7 +45,23 @@ namespace com.unity3d.player
 
         public string getPackageName() { return PackageName; }
 
+        /// <summary>Whether the code running now runs on the UI thread.</summary>
+        internal static bool mIsOnUiThread;
+
         public android.content.pm.PackageManager getPackageManager() { return new android.content.pm.PackageManager(); }
+
+        public void runOnUiThread(AndroidJavaRunnable aAction)
+        {
+            mIsOnUiThread = true;
+            try
+            {
+                aAction();
+            }
+            finally
+            {
+                mIsOnUiThread = false;
+            }
+        }
 
         public void startActivity(android.content.Intent aIntent)
         {
@@ -106,11 +122,22 @@ namespace android.content
 
 namespace android.widget
 {
+    /// <summary>As on the phone, a toast is made only on the UI thread.</summary>
     public class Toast
     {
+        public const int LENGTH_SHORT = 0;
+        public const int LENGTH_LONG = 1;
+
         private object mText;
 
-        public static Toast makeText(object aContext, object aText, int aDuration) { return new Toast { mText = aText }; }
+        public static Toast makeText(object aContext, object aText, int aDuration)
+        {
+            if (!com.unity3d.player.UnityPlayerActivity.mIsOnUiThread)
+            {
+                throw new InvalidOperationException("java.lang.RuntimeException: Can't toast on a thread that has not called Looper.prepare()");
+            }
+            return new Toast { mText = aText };
+        }
 
         public void show() { EngineHost.Print("toast: " + mText); }
     }

@@ -127,7 +127,7 @@ namespace UnityEngine
             return Convert<T>(property.GetValue(property.GetGetMethod().IsStatic ? null : mObject));
         }
 
-        /// <summary>A small non-zero handle for the Java object, zero for null.</summary>
+        /// <summary>A handle for the Java object, as wide as a 64-bit phone's pointers; zero for null.</summary>
         public IntPtr GetRawObject() { return AndroidJNIHelper.Register(mObject); }
 
         public void Dispose() { }
@@ -137,6 +137,9 @@ namespace UnityEngine
     {
         public AndroidJavaClass(string aClassName) : base(AndroidJNIHelper.FindClass(aClassName), null) { }
     }
+
+    /// <summary>Handed to Java as a Runnable.</summary>
+    public delegate void AndroidJavaRunnable();
 
     /// <summary>A C# object handed to Java, called back by method name.</summary>
     public class AndroidJavaProxy
@@ -173,7 +176,8 @@ namespace UnityEngine
 
     public static class AndroidJNIHelper
     {
-        private static readonly Dictionary<int, object> mHandles = new Dictionary<int, object>();
+        private const long FIRST_HANDLE = 0x7F0000000000;
+        private static readonly Dictionary<long, object> mHandles = new Dictionary<long, object>();
 
         internal static Type FindClass(string aClassName)
         {
@@ -191,11 +195,11 @@ namespace UnityEngine
             {
                 return IntPtr.Zero;
             }
-            int handle = mHandles.Count + 1;
+            long handle = FIRST_HANDLE + mHandles.Count + 1;
             mHandles[handle] = aObject;
             return new IntPtr(handle);
         }
 
-        public static T ConvertFromJNIArray<T>(IntPtr aArray) { return (T)mHandles[aArray.ToInt32()]; }
+        public static T ConvertFromJNIArray<T>(IntPtr aArray) { return (T)mHandles[aArray.ToInt64()]; }
     }
 }

@@ -156,6 +156,20 @@ namespace UnityEngine
             return !aBehaviour.mIsDestroyed && aBehaviour.enabled && aBehaviour.gameObject.activeInHierarchy;
         }
 
+        internal static List<MonoBehaviour> LiveBehaviours() { return mBehaviours.FindAll(IsLive); }
+
+        /// <summary>Those of the scripts that were live and no longer are get OnDisable.</summary>
+        internal static void TellDisabled(List<MonoBehaviour> aWereLive)
+        {
+            foreach (MonoBehaviour behaviour in aWereLive)
+            {
+                if (!IsLive(behaviour))
+                {
+                    CallMessage(behaviour, "OnDisable");
+                }
+            }
+        }
+
         internal static void CallMessage(MonoBehaviour aBehaviour, string aMessage)
         {
             MethodInfo method = null;
@@ -211,6 +225,7 @@ namespace UnityEngine
             {
                 return;
             }
+            List<MonoBehaviour> live = LiveBehaviours();
             aObject.mIsDestroyed = true;
             if (aObject is GameObject)
             {
@@ -223,14 +238,29 @@ namespace UnityEngine
                 {
                     component.mIsDestroyed = true;
                 }
+                TellDestroyed(live, gameObject.GetComponents<MonoBehaviour>());
                 mBehaviours.RemoveAll(delegate (MonoBehaviour b) { return ReferenceEquals(b.mGameObject, gameObject); });
                 mObjects.Remove(gameObject);
                 gameObject.transform.parent = null;
             }
             else if (aObject is Component && !ReferenceEquals(((Component)aObject).mGameObject, null))
             {
+                if (aObject is MonoBehaviour)
+                {
+                    TellDestroyed(live, new[] { (MonoBehaviour)aObject });
+                }
                 ((Component)aObject).mGameObject.mComponents.Remove((Component)aObject);
                 mBehaviours.Remove(aObject as MonoBehaviour);
+            }
+        }
+
+        /// <summary>As in Unity, a destroyed script gets OnDisable when it was live, then OnDestroy.</summary>
+        private static void TellDestroyed(List<MonoBehaviour> aWereLive, MonoBehaviour[] aBehaviours)
+        {
+            TellDisabled(aWereLive.FindAll(delegate (MonoBehaviour b) { return Array.IndexOf(aBehaviours, b) >= 0; }));
+            foreach (MonoBehaviour behaviour in aBehaviours)
+            {
+                CallMessage(behaviour, "OnDestroy");
             }
         }
 

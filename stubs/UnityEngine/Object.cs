@@ -8,6 +8,11 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string aMessage) : base(aMessage) { }
+    }
+
     public class Object
     {
         internal bool mIsDestroyed;
@@ -111,7 +116,17 @@ namespace UnityEngine
             get { return mIsActive && (ReferenceEquals(mTransform.parent, null) || mTransform.parent.gameObject.activeInHierarchy); }
         }
 
-        public void SetActive(bool aValue) { mIsActive = aValue; }
+        /// <summary>As in Unity, a destroyed object refuses, and the scripts it turns off are told OnDisable.</summary>
+        public void SetActive(bool aValue)
+        {
+            if (mIsDestroyed)
+            {
+                throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            }
+            List<MonoBehaviour> live = EngineHost.LiveBehaviours();
+            mIsActive = aValue;
+            EngineHost.TellDisabled(live);
+        }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -141,12 +156,13 @@ namespace UnityEngine
             return null;
         }
 
-        private Component FindInChildren(Type aType)
+        private Component FindInChildren(Type aType, bool aIncludeInactive)
         {
             Component component = FindComponent(aType);
             for (int i = 0; component == null && i < mTransform.mChildren.Count; i++)
             {
-                component = mTransform.mChildren[i].gameObject.FindInChildren(aType);
+                GameObject child = mTransform.mChildren[i].gameObject;
+                component = aIncludeInactive || child.mIsActive ? child.FindInChildren(aType, aIncludeInactive) : null;
             }
             return component;
         }
@@ -175,7 +191,10 @@ namespace UnityEngine
             return type == null ? null : AddComponent(type);
         }
 
-        public T GetComponentInChildren<T>() { return (T)(object)(FindInChildren(typeof(T)) ?? AddComponent(typeof(T))); }
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+
+        /// <summary>This object, then its children: inactive ones only with aIncludeInactive. A missing one is attached.</summary>
+        public T GetComponentInChildren<T>(bool aIncludeInactive) { return (T)(object)(FindInChildren(typeof(T), aIncludeInactive) ?? AddComponent(typeof(T))); }
 
         /// <summary>
         /// The first object of that name active in its hierarchy; null when all of that name are
