@@ -681,7 +681,7 @@ public class GamePlayHandler : MonoBehaviour
         GRID_SIZE = newGridValue;
         TOTAL_TILES = GRID_SIZE * GRID_SIZE;
 
-        if ((int)mCurrentActiveMode == (int)EActiveModes.EClassicMode)
+        if (mCurrentActiveMode == EActiveModes.EClassicMode)
         {
             GameObject.Find("TimerText").GetComponent<Text>().text = "00:00";
             GameObject.Find("MovesText").GetComponent<Text>().text = "00";
@@ -851,7 +851,7 @@ public class GamePlayHandler : MonoBehaviour
             yield return new WaitForSeconds(0.02f);
         }
         mPreviewImage.SetActive(false);
-        if ((int)ECurrentPattern == (int)EPatterns.EClassic)
+        if (ECurrentPattern == EPatterns.EClassic)
         {
             StartCoroutine(ResetJigsawImagePos());
         }
@@ -1051,7 +1051,7 @@ public class GamePlayHandler : MonoBehaviour
                 {
                     mCurrentImage.transform.position = ((GameObject)mTiles[mEmptyTileIndex]).transform.position;
                     mMovesCounter++;
-                    if ((int)mCurrentActiveMode == (int)EActiveModes.EMoveMode)
+                    if (mCurrentActiveMode == EActiveModes.EMoveMode)
                     {
                         GameObject.Find("MovesText").GetComponent<Text>().text = mMovesCounter.ToString("00") + "/" + mTotalMoves.ToString("00");
                     }
@@ -1077,7 +1077,7 @@ public class GamePlayHandler : MonoBehaviour
                 if (((GameObject)mTiles[i]).GetComponent<BoxCollider2D>().bounds.Contains(mCurrentImage.transform.position))
                 {
                     mMovesCounter++;
-                    if ((int)mCurrentActiveMode == (int)EActiveModes.EMoveMode)
+                    if (mCurrentActiveMode == EActiveModes.EMoveMode)
                     {
                         GameObject.Find("MovesText").GetComponent<Text>().text = mMovesCounter.ToString("00") + "/" + mTotalMoves.ToString("00");
                     }
@@ -1089,10 +1089,10 @@ public class GamePlayHandler : MonoBehaviour
                     {
                         // mTilesInd.IndexOf(i) gives the list position of slot i, and the same
                         // position in mImagesInd holds the image currently in that slot.
-                        int ind = int.Parse(mTilesInd.IndexOf(i).ToString());
+                        int ind = mTilesInd.IndexOf(i);
                         if (ind >= 0)
                         {
-                            int indVal = int.Parse(mImagesInd[ind].ToString());
+                            int indVal = (int)mImagesInd[ind];
                             ((GameObject)mImages[indVal]).transform.position = mImagePos;
                             mCurrentImage.transform.position = ((GameObject)mTiles[i]).transform.position;
                             isMove = true;
@@ -1136,7 +1136,7 @@ public class GamePlayHandler : MonoBehaviour
         {
             // Checked only after the win test, so a solving move on the last allowed move still
             // counts as a win.
-            if ((int)mCurrentActiveMode == (int)EActiveModes.EMoveMode && mTotalMoves == mMovesCounter)
+            if (mCurrentActiveMode == EActiveModes.EMoveMode && mTotalMoves == mMovesCounter)
             {
                 HandleGameOver(false);
             }
@@ -1364,7 +1364,7 @@ public class GamePlayHandler : MonoBehaviour
 
         // -1 is the value TimerCounter leaves when the countdown ends. -2 is the idle value, so a
         // new countdown has to be set before this can fire again.
-        if ((int)mCurrentActiveMode == (int)EActiveModes.ETimeMode && mTotalTimerSec == -1)
+        if (mCurrentActiveMode == EActiveModes.ETimeMode && mTotalTimerSec == -1)
         {
             mTotalTimerSec = -2;
             HandleGameOver(true);

@@ -98,7 +98,7 @@ public class LevelListHandler : MonoBehaviour
 		}
 
 		// Remembered so ClearList can restore the content area after items are removed.
-		mOldContentListSize = (GameObject.Find("ContentList").GetComponent("RectTransform") as RectTransform).sizeDelta;
+		mOldContentListSize = GameObject.Find("ContentList").GetComponent<RectTransform>().sizeDelta;
 			
 		// Static events outlive the scene. Every exit path unsubscribes first so handlers from a
 		// destroyed screen are not called.
@@ -401,7 +401,7 @@ public class LevelListHandler : MonoBehaviour
 			obj = Resources.Load("prefebs/list_item") as GameObject;
 			float MAXIMUM_ITEMS = DynamicListHandler.MAXIMUM_LIST_ITEMS_TO_ADD;
 			
-			obj = Instantiate(obj, GameObject.Find("ContentList").transform) as GameObject;
+			obj = Instantiate(obj, GameObject.Find("ContentList").transform);
 			GameObject.Find("Panel").GetComponentInChildren<LevelListHandlerClickEvent>().mIndex = ind;
 			GameObject.Find("mark_unmark").GetComponentInChildren<LevelListHandlerClickEvent>().mIndex = ind;
 			string ImageName = "images/dare1";
