@@ -236,16 +236,12 @@ public static AlertHandlerPlugin GetInstance()
 
     public static float ScaleX(float x)
     {
-
-        float gameScreenScaleX = Screen.width * ((x * 100f) / 480f) / 100f;
-        return gameScreenScaleX;
+        return Screen.width * ((x * 100f) / 480f) / 100f;
     }
 
     public static float ScaleY(float y)
     {
-
-        float gameScreenScaleY = Screen.height * ((y * 100f) / 800f) / 100f;
-        return gameScreenScaleY;
+        return Screen.height * ((y * 100f) / 800f) / 100f;
     }
 
     public ArrayList GetShuffledArray(int aTotalElements)

@@ -531,7 +531,6 @@ public class GamePlayHandler : MonoBehaviour
     /// </summary>
     public void SetDownloadAppButton()
     {
-        string appName = string.Empty;
         mAdButtonCount++;
         if (mAdButtonCount > 4)
         {
@@ -1152,7 +1151,6 @@ public class GamePlayHandler : MonoBehaviour
     /// </summary>
     private int GetEmptyDest()
     {
-        int indVal = -1;
         int calCnt = 0;
 
         for (int i = 0; i < mImages.Count; i++)
@@ -1177,7 +1175,7 @@ public class GamePlayHandler : MonoBehaviour
             }
             calCnt = 0;
         }
-        return indVal;
+        return -1;
     }
 
     /// <summary>
@@ -1189,7 +1187,6 @@ public class GamePlayHandler : MonoBehaviour
     {
         mTilesInd.Clear();
         mImagesInd.Clear();
-        int cnt = 0;
         for (int i = 0; i < mImages.Count; i++)
         {
             for (int j = 0; j < mImages.Count; j++)

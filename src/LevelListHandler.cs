@@ -393,13 +393,10 @@ public class LevelListHandler : MonoBehaviour
 	IEnumerator LoadList()
 	{
 		mListIndex = 1;
-		int mLevelForText = 1;
 		
 		for(int ind = 0; ind < DynamicListHandler.MAXIMUM_LIST_ITEMS_TO_ADD ; ind++)
 		{
-			GameObject obj = null;
-			obj = Resources.Load("prefebs/list_item") as GameObject;
-			float MAXIMUM_ITEMS = DynamicListHandler.MAXIMUM_LIST_ITEMS_TO_ADD;
+			GameObject obj = Resources.Load("prefebs/list_item") as GameObject;
 			
 			obj = Instantiate(obj, GameObject.Find("ContentList").transform);
 			GameObject.Find("Panel").GetComponentInChildren<LevelListHandlerClickEvent>().mIndex = ind;
@@ -463,8 +460,6 @@ public class LevelListHandler : MonoBehaviour
 	/// </summary>
 	public void AddItem(int aLevel, GameObject obj)
 	{
-		Vector2 sizeDelta_ = GameObject.Find("Viewport").GetComponent<RectTransform>().sizeDelta;
-		
 		GameObject.Find("ContentList").GetComponent<RectTransform>().sizeDelta = new Vector2 (GameObject.Find("ContentList").GetComponent<RectTransform>().sizeDelta.x, mHeightOfListItem);
 		
 		// Each item adds 130 height plus a 10 margin. After n items the content height is 130 +
@@ -476,8 +471,7 @@ public class LevelListHandler : MonoBehaviour
 		mListIndex++;
 		
 		Vector3 mPos = obj.GetComponent<Transform>().localPosition;
-		float a = mPos.y;
-		mListYIndex = -0f;
+		mListYIndex = 0f;
 
 		GameObject.Find("ContentList").GetComponent<RectTransform>().sizeDelta = new Vector2 (GameObject.Find("ContentList").GetComponent<RectTransform>().sizeDelta.x, mHeightOfListItem - HEIGHT_OF_LIST_ITEM);
 

@@ -256,14 +256,10 @@ public class MsgListHandler : MonoBehaviour {
     private IEnumerator LoadList()
     {
 		mListIndex = 1;
-        int mLevelForText = 1;
 
         for (int ind = 0; ind < MAXIMUM_LIST_ITEMS_TO_ADD; ind++)
         {
-            GameObject obj = null;
-
-            obj = Resources.Load("prefebs/list_item3") as GameObject;
-			float maxItems = MAXIMUM_LIST_ITEMS_TO_ADD;
+            GameObject obj = Resources.Load("prefebs/list_item3") as GameObject;
 
             obj = Instantiate(obj, GameObject.Find("ContentList").transform);
 				GameObject.Find("listPanel").GetComponentInChildren<LevelListHandlerClickEvent>().mIndex = ind;
@@ -315,13 +311,11 @@ public class MsgListHandler : MonoBehaviour {
     /// </summary>
     public void AddItem(int aLevel, GameObject obj)
     {
-        Vector2 lViewPortSize = GameObject.Find("Viewport").GetComponent<RectTransform>().sizeDelta;
         GameObject.Find("ContentList").GetComponent<RectTransform>().sizeDelta = new Vector2(GameObject.Find("ContentList").GetComponent<RectTransform>().sizeDelta.x, mHeightOfListItem);
 		mHeightOfListItem += HEIGHT_OF_LIST_ITEM + MARGIN_IN_LIST_ITEM;
 	    obj.name = "list" + mListIndex++;
         Vector3 lLocalPosition = obj.GetComponent<Transform>().localPosition;
-        float lValue = lLocalPosition.y;
-        mListYIndex = -0;
+        mListYIndex = 0;
         GameObject.Find("ContentList").GetComponent<RectTransform>().sizeDelta = new Vector2(GameObject.Find("ContentList").GetComponent<RectTransform>().sizeDelta.x, mHeightOfListItem - HEIGHT_OF_LIST_ITEM);
         for (int iIndex = 1; iIndex < mListIndex; iIndex++)
         {
@@ -412,7 +406,6 @@ public class MsgListHandler : MonoBehaviour {
 
 				break;
             case (int)EButtonIds.EDeleteRecord:	
-				int Counter = 0;
 				int lCount = mArrayOfObjects.Count;
 					// With exactly one record left, deletion is refused so the list always keeps
 					// at least one record.

@@ -85,8 +85,7 @@ public class RequestElnonorAdsFull : MonoBehaviour
 
     public void LoadRewardedVideo()
     {
-        AudienceNetwork.RewardedVideoAd r = new AudienceNetwork.RewardedVideoAd("YOUR_PLACEMENT_ID");
-        rewardedVideoAd = r;
+        rewardedVideoAd = new AudienceNetwork.RewardedVideoAd("YOUR_PLACEMENT_ID");
         rewardedVideoAd.Register(gameObject);
 
         // Set delegates to track the ad lifecycle
@@ -96,15 +95,15 @@ public class RequestElnonorAdsFull : MonoBehaviour
                 mIsRewardedVideoLoaded = true;
             };
 
-            r.RewardedVideoAdDidFailWithError = delegate (string error){
+            rewardedVideoAd.RewardedVideoAdDidFailWithError = delegate (string error){
                 Debug.Log("RewardedVideo ad failed to load with error: " + error);
             };
 
-            r.RewardedVideoAdWillLogImpression = delegate (){
+            rewardedVideoAd.RewardedVideoAdWillLogImpression = delegate (){
                 Debug.Log("RewardedVideo ad logged impression.");
             };
 
-            r.RewardedVideoAdDidClick = delegate (){
+            rewardedVideoAd.RewardedVideoAdDidClick = delegate (){
                 Debug.Log("RewardedVideo ad clicked.");
             };
         }
@@ -151,8 +150,6 @@ public class RequestElnonorAdsFull : MonoBehaviour
 
         interstitialAd = new AudienceNetwork.InterstitialAd(StartAdsHandler.GetFacebookId());
         // Register the LoadedCallback and ErrorCallback with the new instance
-
-        interstitialAd = interstitialAd;
         interstitialAd.Register(gameObject);
 
         interstitialAd.InterstitialAdDidLoad = delegate ()
