@@ -220,7 +220,7 @@ public class WhatsappQuotsHandler : MonoBehaviour
     public void GetNames()
     {
         // Play click Sound
-        GameObject.Find("OneShotAudioPlayer").GetComponent<OneShotAudioPlayer>().PlayOneShot(0);
+        GameObject.Find("OneShotAudioPlayer").GetComponent<OneShotAudioPlayer>().PlayOneShot((int)OneShotAudioPlayer.EAudioClips.EButtonClick);
 
         if (SwipeBarHandler.mSwipeGameObject != null)
         {
@@ -441,7 +441,7 @@ public class WhatsappQuotsHandler : MonoBehaviour
         if (Mathf.Abs(mLastPos.x - mFirstPos.x) > mDragDistance || Mathf.Abs(mLastPos.y - mFirstPos.y) > mDragDistance)
         {
             // Play click Sound
-            GameObject.Find("OneShotAudioPlayer").GetComponent<OneShotAudioPlayer>().PlayOneShot(8);
+            GameObject.Find("OneShotAudioPlayer").GetComponent<OneShotAudioPlayer>().PlayOneShot((int)OneShotAudioPlayer.EAudioClips.EImageSwipe);
 
             // This reads mSwipeGameObject without a null check, unlike the other uses.
             if (SwipeBarHandler.mSwipeGameObject.activeSelf)
@@ -601,7 +601,7 @@ public class WhatsappQuotsHandler : MonoBehaviour
     public void ButtonClicked(int aButtonId)
     {
         // Play click Sound
-        GameObject.Find("OneShotAudioPlayer").GetComponent<OneShotAudioPlayer>().PlayOneShot(0);
+        GameObject.Find("OneShotAudioPlayer").GetComponent<OneShotAudioPlayer>().PlayOneShot((int)OneShotAudioPlayer.EAudioClips.EButtonClick);
 
         switch (aButtonId)
         {
