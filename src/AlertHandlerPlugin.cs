@@ -80,7 +80,7 @@ public class AlertHandlerPlugin : MonoBehaviour
 	public void showInterface()
 	{
 		AndroidJavaObject jo1 = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
-		jo1.CallStatic("testInterface",jo,new DateCallback());
+		jo1.CallStatic("testInterface",jo,new DataCallback());
 	}
 
 	public void showInterface1()
@@ -102,9 +102,9 @@ public class AlertHandlerPlugin : MonoBehaviour
 		}
 	}
 
-	private class DateCallback : AndroidJavaProxy
+	private class DataCallback : AndroidJavaProxy
     {
-		public DateCallback() : base("com.outsource.alerthandler.IHttpTextReaderCallback") {}
+		public DataCallback() : base("com.outsource.alerthandler.IHttpTextReaderCallback") {}
 		public void dataReceived(string aData)
 		{
 		}
@@ -194,11 +194,11 @@ public static AlertHandlerPlugin GetInstance()
         AndroidJavaObject jo =jc.GetStatic<AndroidJavaObject>("currentActivity");
         aUrl=aUrl.Replace("mmitand","&");
         mClickUrl=aUrl;
-        runOnUiThread();
+        OpenClickUrl();
     }
 
 
-   private void  runOnUiThread()
+   private void  OpenClickUrl()
     {
         AndroidJavaObject jo1 = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
         jo1.Call("OpenUrl",jo,mClickUrl);

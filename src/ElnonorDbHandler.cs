@@ -124,16 +124,16 @@ public class ElnonorDbHandler : MonoBehaviour
 
     public static int mQuestionsCounter = 0;
 
-    public string ReadTextForGame(int aSex, int aIsTruthOrDare)
+    public string ReadTextForGame(int aTypeOfQuestions, int aIsTruthOrDare)
     {
 	    // Seeds the built-in list only when this mode and kind have no rows yet. Later calls read
 	    // what is already stored, so edits and deletes made through this class are kept.
-	    if (GetCount(aSex, aIsTruthOrDare) == 0)
+	    if (GetCount(aTypeOfQuestions, aIsTruthOrDare) == 0)
 	    {
 		    // GetTruth chooses its list from the static LevelListHandler.mCurrentModeType, so it
 		    // must be set before the call. The truth-or-dare choice inside GetTruth comes from
 		    // LevelListHandler.mIsTruthOrDare, not from aIsTruthOrDare.
-		    LevelListHandler.mCurrentModeType = aSex;
+		    LevelListHandler.mCurrentModeType = aTypeOfQuestions;
 			string[] allText = GetTruth();
 
 			for (int i = 0; i < allText.Length; i++)
@@ -143,7 +143,7 @@ public class ElnonorDbHandler : MonoBehaviour
 			    // the database.
 			    if (allText[i].Length > 0)
 			    {
-				    insertItem2(allText[i], aIsTruthOrDare, aSex);
+				    insertItem2(allText[i], aIsTruthOrDare, aTypeOfQuestions);
 			    }
 		    }
 	    }
@@ -160,7 +160,7 @@ public class ElnonorDbHandler : MonoBehaviour
         AndroidJavaObject databasehandler_jobj = new AndroidJavaObject("com.valtano.dbhandler.DatabaseHandler",
             activity, string.Empty, null, 1);
 
-        AndroidJavaObject[] ret = databasehandler_jobj.Call<AndroidJavaObject[]>("ReadData", aSex, aIsTruthOrDare);
+        AndroidJavaObject[] ret = databasehandler_jobj.Call<AndroidJavaObject[]>("ReadData", aTypeOfQuestions, aIsTruthOrDare);
 
         for (int i = 0; i < ret.Length; i++)
         {

@@ -92,7 +92,7 @@ public class GamePlayHandler : MonoBehaviour
     }
 
     private EActiveModes mCurrentActiveMode;
-    private EPatterns ECurrentPattern;
+    private EPatterns mCurrentPattern;
 
     // Use this for initialization
     void Start()
@@ -353,7 +353,7 @@ public class GamePlayHandler : MonoBehaviour
     /// chosen layout. Animators are destroyed and positions reset first, so switching modes does
     /// not stack animations.
     /// </summary>
-    private void CutImageForPattern(bool mIsSlide, bool mIsSwitch)
+    private void CutImageForPattern(bool aIsSlide, bool aIsSwitch)
     {
         Texture2D texture;
         if (GetLastPlayedImage() > 20)
@@ -401,14 +401,14 @@ public class GamePlayHandler : MonoBehaviour
             }
         }
 
-        if (mIsSlide)
+        if (aIsSlide)
         {
             GameObject.Find("PatternImg_" + 3).AddComponent<Animator>();
             GameObject.Find("PatternImg_" + 3).transform.SetAsLastSibling();
             GameObject.Find("PatternImg_" + 3).GetComponent<Animator>().runtimeAnimatorController = Resources.Load("animations/SlideMode") as RuntimeAnimatorController;
             GameObject.Find("PatternImg_" + 2).GetComponent<Image>().color = new Color32(255, 255, 255, 0);
         }
-        else if (mIsSwitch)
+        else if (aIsSwitch)
         {
             GameObject.Find("PatternImg_" + 3).AddComponent<Animator>();
             GameObject.Find("PatternImg_" + 3).transform.SetAsLastSibling();
@@ -422,15 +422,15 @@ public class GamePlayHandler : MonoBehaviour
     {
         if (aPatternNo == 1)
         {
-            ECurrentPattern = EPatterns.EClassic;
+            mCurrentPattern = EPatterns.EClassic;
         }
         else if (aPatternNo == 2)
         {
-            ECurrentPattern = EPatterns.ESwitch;
+            mCurrentPattern = EPatterns.ESwitch;
         }
         else
         {
-            ECurrentPattern = EPatterns.ESlider;
+            mCurrentPattern = EPatterns.ESlider;
         }
         if (GetPlayMode() != aPatternNo)
         {
@@ -512,7 +512,7 @@ public class GamePlayHandler : MonoBehaviour
     /// </summary>
     public void OnGridValueChanged()
     {
-        if (ECurrentPattern == EPatterns.ESlider)
+        if (mCurrentPattern == EPatterns.ESlider)
         {
             GameObject.Find("GridSlider").GetComponent<Slider>().minValue = 3;
         }
@@ -689,7 +689,7 @@ public class GamePlayHandler : MonoBehaviour
         {
             // Time limit in seconds. Slider gets 20 per tile, so 3x3 gives 180 s (3:00). Other
             // layouts get 6 per tile, so 4x4 gives 96 s.
-            if (ECurrentPattern == EPatterns.ESlider)
+            if (mCurrentPattern == EPatterns.ESlider)
             {
                 mTotalTimerSec = TOTAL_TILES * 20;
             }
@@ -702,7 +702,7 @@ public class GamePlayHandler : MonoBehaviour
         }
         else
         {
-            if (ECurrentPattern == EPatterns.ESlider)
+            if (mCurrentPattern == EPatterns.ESlider)
             {
                 if (GRID_SIZE == 3)
                 {
@@ -799,7 +799,7 @@ public class GamePlayHandler : MonoBehaviour
                 ((GameObject)mImages[num]).GetComponent<Image>().sprite = Sprite.Create(newImgs[j, i], new Rect(0, 0, newImgs[j, i].width, newImgs[j, i].height), new Vector2(0.5f, 0.5f));
                 if (num == mRandomSliderImage)
                 {
-                    if (ECurrentPattern == EPatterns.ESlider)
+                    if (mCurrentPattern == EPatterns.ESlider)
                     {
                         ((GameObject)mImages[num]).SetActive(false);
                     }
@@ -850,11 +850,11 @@ public class GamePlayHandler : MonoBehaviour
             yield return new WaitForSeconds(0.02f);
         }
         mPreviewImage.SetActive(false);
-        if (ECurrentPattern == EPatterns.EClassic)
+        if (mCurrentPattern == EPatterns.EClassic)
         {
             StartCoroutine(ResetJigsawImagePos());
         }
-        else if (ECurrentPattern == EPatterns.ESwitch || ECurrentPattern == EPatterns.ESlider)
+        else if (mCurrentPattern == EPatterns.ESwitch || mCurrentPattern == EPatterns.ESlider)
         {
             StartCoroutine(ResetSwitchImagePos());
         }
@@ -888,7 +888,7 @@ public class GamePlayHandler : MonoBehaviour
                 }
             }
         }
-        if (ECurrentPattern == EPatterns.ESlider && swaps % 2 == 1)
+        if (mCurrentPattern == EPatterns.ESlider && swaps % 2 == 1)
         {
             int first = mRandomSliderImage == 0 ? 1 : 0;
             int second = mRandomSliderImage <= 1 ? 2 : 1;
@@ -907,7 +907,7 @@ public class GamePlayHandler : MonoBehaviour
         // Records which image sits over which slot, for swapping and for finding the empty slot.
         // This has to come after the images are moved, since it reads their positions.
         SetIndImageExist();
-        if (ECurrentPattern == EPatterns.ESlider)
+        if (mCurrentPattern == EPatterns.ESlider)
         {
             mEmptyTileIndex = GetEmptyDest();
         }
@@ -1042,7 +1042,7 @@ public class GamePlayHandler : MonoBehaviour
 
         GameObject.Find("OneShotAudioPlayer").GetComponent<OneShotAudioPlayer>().PlayOneShot((int)OneShotAudioPlayer.EAudioClips.EImageSwipe);
         bool isMove = false;
-        if (ECurrentPattern == EPatterns.ESlider)
+        if (mCurrentPattern == EPatterns.ESlider)
         {
             if (CanAddCell(mExistTileIndex, mEmptyTileIndex))
             {
@@ -1110,14 +1110,14 @@ public class GamePlayHandler : MonoBehaviour
 
         // In switch layout a drop outside every slot returns the image. In jigsaw layout it stays
         // where it was dropped.
-        if (!isMove && ECurrentPattern == EPatterns.ESwitch)
+        if (!isMove && mCurrentPattern == EPatterns.ESwitch)
         {
             mCurrentImage.transform.position = mImagePos;
         }
         // Has to run before GetEmptyDest and before the win check, so both see the positions after
         // the move.
         SetIndImageExist();
-        if (ECurrentPattern == EPatterns.ESlider)
+        if (mCurrentPattern == EPatterns.ESlider)
         {
             mEmptyTileIndex = GetEmptyDest();
         }

@@ -18,9 +18,9 @@ public class XmlParser : MonoBehaviour
     public static XmlParser mInstanceForLangTranslator = null;
     public static AndroidJavaClass jc;
     private static AndroidJavaObject jo;
-    private class XMlParsingCallback : AndroidJavaProxy
+    private class XmlParsingCallback : AndroidJavaProxy
 	{
-		public XMlParsingCallback() : base("com.outsource.alerthandler.IXmlParsingCompleted")
+		public XmlParsingCallback() : base("com.outsource.alerthandler.IXmlParsingCompleted")
 		{
 
 		}
@@ -35,9 +35,9 @@ public class XmlParser : MonoBehaviour
 	}
 
 
-	private class XMlParsingCallback1 : AndroidJavaProxy
+	private class XmlLocalizationParsingCallback : AndroidJavaProxy
     {
-        public XMlParsingCallback1() : base("com.outsource.alerthandler.IXmlParsingCompleted")
+        public XmlLocalizationParsingCallback() : base("com.outsource.alerthandler.IXmlParsingCompleted")
         {
 
         }
@@ -146,7 +146,7 @@ public class XmlParser : MonoBehaviour
         jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
 
 
-        jo1.Call("FetchXmlAndParse",aUrl,jo,new XMlParsingCallback(),false);
+        jo1.Call("FetchXmlAndParse",aUrl,jo,new XmlParsingCallback(),false);
         jo1.Dispose();
 	}
 	
@@ -154,7 +154,7 @@ public class XmlParser : MonoBehaviour
 	{
 		AndroidJavaObject jo1 = new AndroidJavaObject("com.outsource.alerthandler.UtilityHandler");
         jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-		jo1.Call("FetchXmlAndParseFromString",aData,jo,new XMlParsingCallback1(),false);
+		jo1.Call("FetchXmlAndParseFromString",aData,jo,new XmlLocalizationParsingCallback(),false);
 		jo1.Dispose();
 	}
 
