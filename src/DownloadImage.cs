@@ -16,7 +16,7 @@ public class DownloadImage : MonoBehaviour {
 	private ArrayList mImagesIndex = new ArrayList ();
 	private string URL_LINK = "http://www.puzzle-content.example/projects/JigsawPuzzles/jigsaw_ganesha/jigsaw_ganesha.txt";
 
-	static string PREFEB_HANDLER = "prefeb_of_new_image";
+	static string NEW_IMAGES_PREFEB = "prefeb_of_new_image";
 	// Use this for initialization
 	void Start () {
 		DontDestroyOnLoad (this.gameObject);
@@ -51,11 +51,9 @@ public class DownloadImage : MonoBehaviour {
 		// Pairs are read two at a time; a trailing odd entry is ignored, e.g. "a#1#b#2#c" gives
 		// two images.
 		string[] aDatas = aData.Split('#');
-		int count = 0;
 		for (int i=0; i<aDatas.Length-1; i+=2) {
 			mImagesLink.Add(aDatas[i].Trim());
 			mImagesIndex.Add(aDatas[i+1].Trim());
-			count++;
 		}
 		if (mImagesLink.Count > 0) {
 			StartCoroutine(DownloadImages());
@@ -141,10 +139,10 @@ public class DownloadImage : MonoBehaviour {
 	/// </summary>
 	public static int GetNewImagesCount()
 	{
-		return PlayerPrefs.GetInt (PREFEB_HANDLER,0);
+		return PlayerPrefs.GetInt (NEW_IMAGES_PREFEB,0);
 	}
 	public static void SetNewImagesCount(int aCount)
 	{
-		PlayerPrefs.SetInt(PREFEB_HANDLER,aCount);
+		PlayerPrefs.SetInt(NEW_IMAGES_PREFEB,aCount);
 	}
 }

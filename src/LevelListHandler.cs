@@ -490,10 +490,10 @@ public class LevelListHandler : MonoBehaviour
 	
 	private void ClearList()
 	{
-		int maxTruthortDare = mDbHandler.GetCount (mCurrentModeType, mIsTruthOrDare);
+		int maxTruthOrDare = mDbHandler.GetCount (mCurrentModeType, mIsTruthOrDare);
 		
 		// Names run from list1 to listN, matching AddItem.
-		for(int index = 1; index <= maxTruthortDare; index++)
+		for(int index = 1; index <= maxTruthOrDare; index++)
 		{
 			Destroy(GameObject.Find("list" + index));	
 		}
@@ -555,8 +555,8 @@ public class LevelListHandler : MonoBehaviour
 				// can say how many.
 				for(int index = 0; index < mArrayOfObjects.Count; index++)
 				{
-					bool a = GameObject.Find("mark_unmark" + (index + 1)).GetComponentInChildren<LevelListHandlerClickEvent>().mIsChecked;
-					if(a)
+					bool isChecked = GameObject.Find("mark_unmark" + (index + 1)).GetComponentInChildren<LevelListHandlerClickEvent>().mIsChecked;
+					if(isChecked)
 					{
 						mSelectedCheckBox++;
 						mDbHandler.deleteRecord(((DbItem)mArrayOfObjects[index]).mSerialNo);
@@ -606,12 +606,12 @@ public class LevelListHandler : MonoBehaviour
 				//Find item to delete
 				
 				int mCheckedCount = 0;
-				int maxTruthortDare = mArrayOfObjects.Count;
+				int maxTruthOrDare = mArrayOfObjects.Count;
 
-				for(int index = 0; index < maxTruthortDare; index++)
+				for(int index = 0; index < maxTruthOrDare; index++)
 				{
-					bool a = GameObject.Find("mark_unmark" + (index + 1)).GetComponentInChildren<LevelListHandlerClickEvent>().mIsChecked;
-					if(a)
+					bool isChecked = GameObject.Find("mark_unmark" + (index + 1)).GetComponentInChildren<LevelListHandlerClickEvent>().mIsChecked;
+					if(isChecked)
 					{
 						mCheckedCount++;
 					}
@@ -621,7 +621,7 @@ public class LevelListHandler : MonoBehaviour
 				{
 					ElnonorDbHandler.showToast ("No record selected");
 				}
-				else if( mCheckedCount == maxTruthortDare)
+				else if( mCheckedCount == maxTruthOrDare)
 				{
 					ElnonorDbHandler.showToast ("All records cannot be deleted. Minimum 1 record is required");
 				}
@@ -631,8 +631,8 @@ public class LevelListHandler : MonoBehaviour
 					
 					for(int index = 0; index < mArrayOfObjects.Count; index++)
 					{
-						bool a = GameObject.Find("mark_unmark" + (index + 1)).GetComponentInChildren<LevelListHandlerClickEvent>().mIsChecked;
-						if(a)
+						bool isChecked = GameObject.Find("mark_unmark" + (index + 1)).GetComponentInChildren<LevelListHandlerClickEvent>().mIsChecked;
+						if(isChecked)
 						{
 							mSelectedCheckBox++;
 						}
