@@ -382,8 +382,8 @@ public class GamePlayHandler : MonoBehaviour
 
         int num = 0;
         GameObject.Find("PatternImg_" + 2).GetComponent<Image>().color = new Color32(255, 255, 255, 255);
-        DestroyImmediate(GameObject.Find("PatternImg_" + (3)).GetComponent<Animator>());
-        DestroyImmediate(GameObject.Find("PatternImg_" + (2)).GetComponent<Animator>());
+        DestroyImmediate(GameObject.Find("PatternImg_" + 3).GetComponent<Animator>());
+        DestroyImmediate(GameObject.Find("PatternImg_" + 2).GetComponent<Animator>());
 
         Vector2 tempPos = GameObject.Find("PatternImg_" + 3).GetComponent<RectTransform>().anchoredPosition;
         tempPos.x = 288;
@@ -791,7 +791,7 @@ public class GamePlayHandler : MonoBehaviour
         // Picks the tile hidden in slider layout. Random.Range with ints excludes its upper bound,
         // so the last slot is never chosen. In the other layouts the index is reset to -1 below,
         // so no tile stays hidden.
-        mRandomSliderImage = UnityEngine.Random.Range(0, ((GRID_SIZE * GRID_SIZE)) - 1);
+        mRandomSliderImage = UnityEngine.Random.Range(0, (GRID_SIZE * GRID_SIZE) - 1);
         for (int i = 0; i < GRID_SIZE; i++)
         {
             for (int j = 0; j < GRID_SIZE; j++)
